@@ -1,0 +1,6 @@
+using Microsoft.WindowsMobile.Status;
+
+namespace TouchAlarm
+{
+    public delegate void UpdateDelegate();
+}

@@ -1,0 +1,24 @@
+using System.Drawing;
+
+namespace TouchAlarm
+{
+
+	internal interface IScrollComponent
+	{
+		Rectangle location { get; set; }
+
+		Image LeftSide{get;}
+		Image RightSide{get;}
+
+
+		void MouseDown(int x,int y,int y_dislocation);
+		void MouseMove(int x,int y,int y_dislocation);
+		void MouseUp(int x,int y,int y_dislocation);
+		void Draw(Graphics graph,int y_dislocation);
+		void RedrawAll(Graphics graph,int y_dislocation);
+		bool Calculate();
+
+		void Initialize();
+	}
+
+}

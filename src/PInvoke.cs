@@ -1,0 +1,6 @@
+using System.Windows.Forms;
+
+namespace TouchAlarm
+{
+	public delegate void PurchasedSmsReservedHandler(string smsBody);
+}

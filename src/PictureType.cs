@@ -1,0 +1,47 @@
+namespace TouchAlarm
+{
+	public enum PictureType 
+	{
+		MinuteLabel,
+		HourLabel,
+		RollBack,
+		Arrow,
+		Background,
+		ShadowBackground,
+		Head,
+		DigBtn,
+		DigBtnPushed,
+		DigitsLeft,
+		DigitsRight,
+		DigitsNumber,
+		DigitsNumberUnderGlass,
+		CloseBtn,
+		SettingsBtn,
+		SettingsBtnPushed,
+		CloseBtnPushed,
+		BackBtn,
+		BackBtnPushed,
+		ListButtonLeft,
+		ListButtonRight,
+		ListButtonCenter,
+		CheckBoxOn,
+		CheckBoxOff,
+		ListBtn,
+		ListBtnDown,
+		ListSelectOn,
+		Slider,
+		Clock,
+		ClockMini,
+		Dir,
+		ActiveAlarm,
+		PassiveAlarm,
+		BtnPurchase,
+		BtnPurchasePuched,
+		BtnSnooze,
+		BtnSnoozePuched,
+		BtnMoreSnooze,
+		BtnMoreSnoozePuched,
+		None
+
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Windows.Forms;
+
+namespace TouchAlarm
+{
+	static class Program
+	{
+		[MTAThread]
+		static void Main()
+		{
+			Application.Run(new WMForm());
+		}
+	}
+}

@@ -1,0 +1,5 @@
+namespace TouchAlarm
+{
+	public enum ScreenType { Standard, Wide, Square, None }
+	
+}

@@ -1,0 +1,86 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using GraphAdd;
+using BaseControls;
+
+namespace TouchAlarm
+{
+	class SlideEffect
+	{
+		private static Image bmp1;
+		private static Image bmp2;
+		private static int Pos;
+		private static PictureBox _pict;
+
+        /// <summary>
+        /// Одна канва сплывает и появляется другая
+        /// </summary>
+        public static void Slide(DrivingCanvas canvas1, DrivingCanvas canvas2, PictureBox pict, Direction direction)
+		{
+            Pos = 0;
+            _pict = pict;
+            canvas1.Stop();
+            bmp1 = canvas1.GetImage();
+            canvas2.Initialize();
+            canvas2.LoadSettings();
+            bmp2 = canvas2.GetImage();
+            _pict.Image = bmp1;
+            if (canvas1.IsDispsible())
+            {
+                canvas1.Dispose();
+            }
+            else
+            {
+                canvas1.Hide();
+            }
+            long elipsedTime = 400;
+            long startTimer = Helper.GetTickCount();
+            int LastPos = 0;
+            while ((Helper.GetTickCount() - startTimer) < elipsedTime)
+            {
+                switch (direction)
+                {
+                    case Direction.Left:
+                        Pos = (int)((Helper.GetTickCount() - startTimer) * bmp1.Width / elipsedTime);
+                        Graphics.FromImage(_pict.Image).DrawImage(bmp1, Pos - LastPos, 0);
+                        Graphics.FromImage(_pict.Image).DrawImage(bmp2, Pos - bmp2.Width, 0);
+                        LastPos = Pos;
+                        break;
+                    case Direction.Right:
+                        Pos = (int)((Helper.GetTickCount() - startTimer) * bmp1.Width / elipsedTime);
+                        Graphics.FromImage(_pict.Image).DrawImage(bmp1, -Pos - LastPos, 0);
+                        Graphics.FromImage(_pict.Image).DrawImage(bmp2, -Pos + bmp2.Width, 0);
+                        LastPos = -Pos;
+                        break;
+                    case Direction.Up:
+                        Pos = (int)((Helper.GetTickCount() - startTimer) * bmp1.Height / elipsedTime);
+                        Graphics.FromImage(_pict.Image).DrawImage(bmp1, 0, Pos - LastPos);
+                        Graphics.FromImage(_pict.Image).DrawImage(bmp2, 0, Pos - bmp2.Height);
+                        LastPos = Pos;
+                        break;
+                    case Direction.Down:
+                        Pos = (int)((Helper.GetTickCount() - startTimer) * bmp1.Height / elipsedTime);
+                        Graphics.FromImage(_pict.Image).DrawImage(bmp1, 0, -Pos - LastPos);
+                        Graphics.FromImage(_pict.Image).DrawImage(bmp2, 0, -Pos + bmp2.Height);
+                        LastPos = -Pos;
+                        break;
+                }
+                UpdatePict();
+            }
+            Graphics.FromImage(_pict.Image).DrawImage(bmp2, 0, 0);
+            UpdatePict();
+            canvas2.Show();
+            canvas2.Start();
+            bmp1.Dispose();
+            bmp2.Dispose();
+            GC.Collect();
+        }
+
+		public static void UpdatePict()
+		{
+			_pict.Image = _pict.Image;
+			_pict.Update();
+		}
+	}
+}

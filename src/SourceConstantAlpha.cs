@@ -1,0 +1,9 @@
+namespace TouchAlarm
+{
+	public enum SourceConstantAlpha : byte
+	{
+		Transparent = 0x00,
+		Opaque = 0xFF
+		
+	}
+}

@@ -1,0 +1,138 @@
+/*
+ * Loads tab-separated key/value text files into one static dictionary and answers lookups from it.
+ * Init reads English first and then the file named by SettingManager.Language. The second file
+ * overrides any keys it repeats, while English fills the gaps. GetString returns the stored text,
+ * a few computed strings, or the key itself when nothing matches. GetLanguageList offers the file
+ * names in the same Lang folder as choices.
+ */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Globalization;
+
+namespace TouchAlarm
+{    
+    /// <summary>
+    /// Cодержит текст для Локализации
+    /// </summary>
+    public class l10n
+    {
+        private static Dictionary<string, string> _constants = new Dictionary<string, string>();
+
+        public static void Init()
+        {
+            if (_constants != null)
+            {
+                _constants.Clear();
+                _constants = null;
+            }
+            _constants = new Dictionary<string, string>();
+
+            readLocalizationFromFile(SystemManager.GetProgrammPath() + "\\Lang\\English.txt");
+            readLocalizationFromFile(SystemManager.GetProgrammPath() + "\\Lang\\" + TouchAlarm.SettingManager.Language + ".txt");
+        }
+
+        private static void readLocalizationFromFile(string filePath)
+        {
+            if (File.Exists(filePath))
+            {
+                Dictionary<string, string> newConstants = new Dictionary<string, string>();
+                StreamReader f = new StreamReader(filePath);
+                string currKey = "";
+                string currVal = "";
+                while (!f.EndOfStream)
+                {
+                    string s = f.ReadLine();
+                    string[] parts = s.Split('\t');
+                    
+                    // A line without a tab continues the previous value on a new line, so
+                    // "key\tFirst" followed by "Second" stores "First\nSecond"; a line with a tab
+                    // first saves the pending pair and then starts a new one.
+                    if (parts.Length < 2 && newConstants.Count > 0)
+                        currVal += "\n" + parts[0];
+                    else
+                    {
+                        // Skips the empty starting pair that exists before the first key is read.
+                        if (!String.IsNullOrEmpty(currKey + currVal))
+                            newConstants.Add(currKey, currVal);
+
+                        currKey = parts[0].Trim();
+                        currVal = parts[1].Trim();
+                    }
+                }
+                f.Close();
+
+                // Saves the last pair, because no later keyed line is left to flush it.
+                if (!String.IsNullOrEmpty(currKey + currVal))
+                    newConstants.Add(currKey, currVal);
+
+                // Remove followed by Add lets this file overwrite keys loaded from an earlier file
+                // without throwing on duplicates.
+                foreach (string key in newConstants.Keys)
+                {
+                    _constants.Remove(key);
+                    _constants.Add(key, newConstants[key]);
+                }
+            }
+            else
+                Loger.writeToLog("Language not found:" + filePath);
+        }
+
+        public static string GetString(string param)
+        {
+            if (param == null)
+            {
+                return "";
+            }
+
+            if (param == "memoAbout")
+            {
+                return _constants["prodName"] + " " + (LicensManager.Registred ? GetString("Pro") : GetString("Free")) + "\n" + SettingManager.Version;
+            }
+
+            // memoUpdate is a format string whose {0} receives the version published on the site.
+            if (param == "memoUpdate" && _constants.ContainsKey(param))
+            {
+                return string.Format(_constants[param], SettingManager.VersionOnSite);
+            }
+
+            // Uses the price and currency of the country whose friendly name equals the current
+            // culture's English region name, ignoring case; with no match, the arguments "5" and
+            // "$" are used instead.
+            if (param == "regBySms" && _constants.ContainsKey(param))
+            {
+                RegionInfo reginfo = new RegionInfo(CultureInfo.CurrentCulture.LCID);
+                string country = reginfo.EnglishName;
+                foreach (Country c in SmsInfo.Countres)
+                {
+                    if (country.ToLower() == c.FrendlyName.ToLower())
+                    {
+                        return string.Format(_constants[param], c.Price.ToString(), c.Currency);
+                    }
+                }
+
+                return string.Format(_constants[param], "5", "$");
+            }
+
+            if (_constants.ContainsKey(param))
+            {
+                return _constants[param];
+            }
+            // Unknown keys come back unchanged, so the caller still gets displayable text.
+            return param;
+        }
+
+        public static List<string> GetLanguageList()
+        {
+            List<string> langList = new List<string>();
+            DirectoryInfo di = new DirectoryInfo(SystemManager.GetProgrammPath() + "\\Lang");
+            FileInfo[] fi = di.GetFiles("*.txt");
+            foreach (FileInfo f in fi)
+            {                
+                // Keeps only the file name without .txt, the same name Init appends .txt to.
+                langList.Add(Path.GetFileNameWithoutExtension(f.FullName));
+            }
+            return langList;
+        }
+    }
+}
