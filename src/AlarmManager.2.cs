@@ -5,7 +5,7 @@ using TouchAlarm.Helpers;
 
 namespace TouchAlarm
 {
-    public class AlarmManager
+    public partial class AlarmManager
     {
         static PlaingState state = PlaingState.None;
         static int vol = 100;

@@ -6,7 +6,7 @@ using WMImaging;
 
 namespace TouchAlarm
 {
-	public class AlphaAPI
+	public partial class AlphaAPI
 	{
         [DllImport("coredll.dll", EntryPoint="AlphaBlend")]
         public extern static int AlphaBlend(IntPtr hdcDest,

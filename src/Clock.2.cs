@@ -5,7 +5,7 @@ using System.Drawing;
 
 namespace TouchAlarm
 {
-    class Clock : IControl
+    partial class Clock : IControl
     {
         Bitmap _background;
         PictureBox _canvasForDraw;

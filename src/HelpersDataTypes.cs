@@ -14,24 +14,6 @@ namespace TouchAlarm
 
     public delegate void UpdateDelegate();
 
-    public enum ScreenType
-    {
-        Standard,
-        Wide,
-        Square,
-        None
-    }
-
-    public enum AlignType
-    { 
-        Top,
-        Bottom,
-        Fill, 
-        Stretch,
-        TopStretch,
-        BottomStretch
-    }
-
     /// <summary>
     /// Used both as a kind for controls and as keys into SkinManager.Parametrs, where RollShadow,
     /// TextShadow and HeaderShadow carry boolean flags that are copied into the settings on a skin
@@ -183,72 +165,7 @@ namespace TouchAlarm
         Opaque = 0xFF, // opaque
     }
 
-    public enum BlendOperation : byte
-    {
-        AC_SRC_OVER = 0x00
-    }
-
-    public enum BlendFlags : byte
-    {
-        Zero = 0x00
-    }
-
-    public enum AlphaFormat : byte
-
-    {
-
-        AC_SRC_ALPHA = 0x01
-
-    }
-
-    /// <summary>
-    /// Sequential layout keeps the four byte fields in declared order so the struct can be passed
-    /// to native alpha blending; each field takes the byte value of the matching enumeration.
-    /// </summary>
-    [StructLayout(LayoutKind.Sequential)]
-
-    public struct BlendFunction
-    {
-
-        public byte BlendOp;
-
-        public byte BlendFlags;
-
-        public byte SourceConstantAlpha;
-
-        public byte AlphaFormat;
-
-    }
 
 }
 
-namespace TouchAlarm.Forms
-{
-    /// <summary>
-    /// Names every screen of the program, including the waiting screen, so screens can be referred
-    /// to by value.
-    /// </summary>
-    public enum FormType
-    { 
-        MainForm,
-        AlarmSettingsForm,
-        RepeatForm,
-        SoundListForm,
-        ExplorerForm,
-        AlarmsForm,
-        AboutForm,
-        RegistrationForm,
-        ProgrammSettingsForm,
-        LanguageForm,
-        SkinForm,
-        CountryForm,
-        RestoreForm,
-        WaitForm,
-        SendSMSForm,
-        WakeUpForm,
-        SnoozeForm,
-        UpdateForm,
-        NagScreenForm
-    }
-}
 #endregion

@@ -3,7 +3,7 @@ using System.Drawing;
 namespace TouchAlarm
 {
 
-	internal interface IScrollComponent
+	internal partial interface IScrollComponent
 	{
 		Rectangle location { get; set; }
 

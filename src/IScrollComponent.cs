@@ -7,37 +7,17 @@ using System.Drawing;
 
 namespace TouchAlarm
 {
-    interface IScrollComponent
+    partial interface IScrollComponent
     {
-        Rectangle location
-        {
-            get;
-            set;
-        }
 
-        Image LeftSide
-        {
-            get;
-        }
 
-        Image RightSide
-        {
-            get;
-        }
 
-        void MouseDown(int x, int y, int y_dislocation);
 
-        void MouseMove(int x, int y, int y_dislocation);
 
-        void MouseUp(int x, int y, int y_dislocation);
 
-        void Draw(Graphics graph, int y_dislocation);
 
-        void RedrawAll(Graphics graph, int y_dislocation);
 
-        void Calculate();
 
-        void Initialize();
 
     }
 }

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace TouchAlarm
 {
-	class Label : IControl, IDisposable
+	partial class Label : IControl, IDisposable
 	{
 		private PictureType _backgroundType = PictureType.Background;
 		private PictureType _imageType = PictureType.None;

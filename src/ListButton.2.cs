@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace TouchAlarm
 {
-    class ListButton: IScrollComponent
+    partial class ListButton: IScrollComponent
     {
                 
         private Rectangle _location;

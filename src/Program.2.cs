@@ -10,7 +10,7 @@ using System.Threading;
 
 namespace TouchAlarm
 {
-    public class WMForm:Form
+    public partial class WMForm :Form
     {
 
         private System.ComponentModel.IContainer components = null;

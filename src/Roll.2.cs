@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace TouchAlarm
 {
-    class Roll : IControl, IDisposable
+    partial class Roll : IControl, IDisposable
     {
         PictureBox _canvasForDraw;
         Rectangle _location;

@@ -13,7 +13,7 @@ namespace TouchAlarm
         None = 0
     }
 
-    class ScreenManager
+    partial class ScreenManager
     {
         private const uint SM_CXSCREEN = 0;
         private const uint SM_CYSCREEN = 1;

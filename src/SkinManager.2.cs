@@ -2,16 +2,12 @@ using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using BaseControls;
 using System.Drawing;
-using CapsAlpha;
 using System.Windows.Forms;
-using GraphAdd;
-using JalnoVexToolkit;
 
 namespace TouchAlarm
 {
-    public class SkinManager
+    public partial class SkinManager
     {
         public static string GetSkinPath()
         {

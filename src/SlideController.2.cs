@@ -4,7 +4,7 @@ using TouchAlarm.Forms;
 
 namespace TouchAlarm
 {
-    public class SlideController
+    public partial class SlideController
     {
         private static Stack<FormType> typeStack = new Stack<FormType>();
         private static Stack<Direction> directionStack = new Stack<Direction>();

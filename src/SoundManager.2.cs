@@ -7,7 +7,7 @@ using System.IO;
 
 namespace TouchAlarm
 {
-    public class SoundManager
+    public partial class SoundManager
     {
         #region Управление системным звуком
         static uint prevLeavel = 0;

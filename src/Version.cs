@@ -1,13 +1,9 @@
-/*
- * Holds the application version string in one static field.
- */
+using System;
+
 namespace TouchAlarm
 {
-	/// <summary>
-	/// Contains the version string
-	/// </summary>
-	class Version
-	{
-		public static string Value = "1.8.0.4";
-	}
+    class Version
+    {
+        public static string Value = "1.9.1.2 Beta";
+    }
 }

@@ -16,7 +16,7 @@ namespace TouchAlarm
         fromLeftToUp=6
 	}
 
-    class WatingCursor:IControl,IDisposable
+    partial class WatingCursor:IControl,IDisposable
     {
         private Image _background;
         private PictureBox _canvasForDraw;

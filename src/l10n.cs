@@ -1,20 +1,23 @@
 /*
- * Keeps the interface strings for the chosen language in a static table and looks them up by key.
- * Init rebuilds the table from the English file and then from the selected language file, so any
- * key missing from the translation keeps its English text. Each file holds key, tab, value lines.
- * GetString returns the stored text, fills runtime values into a few special keys, and returns an
- * unknown key unchanged, so literal text passes through it as is. GetLanguageList offers every
- * .txt file in the same folder as a language name.
+ * Loads tab-separated key/value text files into one static dictionary and answers lookups from it.
+ * Init reads English first and then the file named by SettingManager.Language. The second file
+ * overrides any keys it repeats, while English fills the gaps. GetString returns the stored text,
+ * a few computed strings, or the key itself when nothing matches. GetLanguageList offers the file
+ * names in the same Lang folder as choices.
  */
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 
 namespace TouchAlarm
-{
+{    
+    /// <summary>
+    /// Cодержит текст для Локализации
+    /// </summary>
     public class l10n
     {
-        static Dictionary<string, string> _constants = new Dictionary<string, string>();
+        private static Dictionary<string, string> _constants = new Dictionary<string, string>();
 
         public static void Init()
         {
@@ -25,105 +28,111 @@ namespace TouchAlarm
             }
             _constants = new Dictionary<string, string>();
 
-            readLocalizationFromFile(SystemManager.GetProgrammPath() + @"\Lang\English.txt");
-            readLocalizationFromFile(SystemManager.GetProgrammPath() + @"\Lang\" + SettingManager.Language + ".txt");
+            readLocalizationFromFile(SystemManager.GetProgrammPath() + "\\Lang\\English.txt");
+            readLocalizationFromFile(SystemManager.GetProgrammPath() + "\\Lang\\" + TouchAlarm.SettingManager.Language + ".txt");
         }
 
-        static void readLocalizationFromFile(string filePath)
+        private static void readLocalizationFromFile(string filePath)
         {
             if (File.Exists(filePath))
             {
-                Dictionary<string, string> dico = new Dictionary<string, string>();
-                StreamReader sr = new StreamReader(filePath);
-                string key = "";
-                string str = "";
-                while (sr.EndOfStream == false)
+                Dictionary<string, string> newConstants = new Dictionary<string, string>();
+                StreamReader f = new StreamReader(filePath);
+                string currKey = "";
+                string currVal = "";
+                while (!f.EndOfStream)
                 {
-                    string[] lines = sr.ReadLine().Split('\t');
-                    // A line without a tab continues the pending value on a new line, but only
-                    // once an entry has been stored; e.g. "Hint\tTap" followed by "to stop" yields
-                    // "Tap\nto stop" if an earlier entry exists.
-                    if (lines.Length < 2 && dico.Count > 0)
-                    {
-                        str += "\n" + lines[0];
-                    }
+                    string s = f.ReadLine();
+                    string[] parts = s.Split('\t');
+                    
+                    // A line without a tab continues the previous value on a new line, so
+                    // "key\tFirst" followed by "Second" stores "First\nSecond"; a line with a tab
+                    // first saves the pending pair and then starts a new one.
+                    if (parts.Length < 2 && newConstants.Count > 0)
+                        currVal += "\n" + parts[0];
                     else
                     {
-                        // On the first pass the key and value are both empty, so nothing is
-                        // stored; each entry is saved when the next key line starts, and the last
-                        // one after the loop.
-                        if (!string.IsNullOrEmpty(key + str))
-                            dico.Add(key, str);
-                        key = lines[0].Trim();
-                        str = lines[1].Trim();
+                        // Skips the empty starting pair that exists before the first key is read.
+                        if (!String.IsNullOrEmpty(currKey + currVal))
+                            newConstants.Add(currKey, currVal);
+
+                        currKey = parts[0].Trim();
+                        currVal = parts[1].Trim();
                     }
                 }
-                sr.Close();
-                if (!string.IsNullOrEmpty(key + str))
-                    dico.Add(key, str);
-                foreach (string k in dico.Keys)
-                {
-                    // Removing before adding lets a later file override a key loaded from English.
-                    _constants.Remove(k);
-                    _constants.Add(k, dico[k]);
-                }
+                f.Close();
 
+                // Saves the last pair, because no later keyed line is left to flush it.
+                if (!String.IsNullOrEmpty(currKey + currVal))
+                    newConstants.Add(currKey, currVal);
+
+                // Remove followed by Add lets this file overwrite keys loaded from an earlier file
+                // without throwing on duplicates.
+                foreach (string key in newConstants.Keys)
+                {
+                    _constants.Remove(key);
+                    _constants.Add(key, newConstants[key]);
+                }
             }
             else
-            {
                 Loger.writeToLog("Language not found:" + filePath);
-            }
         }
 
         public static string GetString(string param)
         {
             if (param == null)
+            {
                 return "";
+            }
 
             if (param == "memoAbout")
-                return _constants["prodName"] + " " + (LicensManager.Registred ? GetString("Pro") : GetString("Free")) +
-                    "\n" + SettingManager.Version;
+            {
+                return _constants["prodName"] + " " + (LicensManager.Registred ? GetString("Pro") : GetString("Free")) + "\n" + SettingManager.Version;
+            }
 
+            // memoUpdate is a format string whose {0} receives the version published on the site.
             if (param == "memoUpdate" && _constants.ContainsKey(param))
+            {
                 return string.Format(_constants[param], SettingManager.VersionOnSite);
+            }
 
+            // Uses the price and currency of the country whose friendly name equals the current
+            // culture's English region name, ignoring case; with no match, the arguments "5" and
+            // "$" are used instead.
             if (param == "regBySms" && _constants.ContainsKey(param))
             {
-                System.Globalization.RegionInfo regionInfo = new System.Globalization.RegionInfo(System.Globalization.CultureInfo.CurrentCulture.LCID);
-                string country = regionInfo.EnglishName;
-
+                RegionInfo reginfo = new RegionInfo(CultureInfo.CurrentCulture.LCID);
+                string country = reginfo.EnglishName;
                 foreach (Country c in SmsInfo.Countres)
                 {
-                    // The region's English name is compared case-insensitively with each country's
-                    // name; the first match supplies the price and currency.
                     if (country.ToLower() == c.FrendlyName.ToLower())
                     {
-                        return String.Format(_constants[param], c.Price.ToString(), c.Currency);
+                        return string.Format(_constants[param], c.Price.ToString(), c.Currency);
                     }
                 }
 
-                return String.Format(_constants[param], "5", "$");
+                return string.Format(_constants[param], "5", "$");
             }
 
             if (_constants.ContainsKey(param))
+            {
                 return _constants[param];
-            else
-                return param;
+            }
+            // Unknown keys come back unchanged, so the caller still gets displayable text.
+            return param;
         }
 
         public static List<string> GetLanguageList()
         {
-            List<string> list = new List<string>();
-
-            DirectoryInfo dirInfo = new DirectoryInfo(SystemManager.GetProgrammPath() + @"\Lang");
-            FileInfo[] files = dirInfo.GetFiles("*.txt");
-
-            foreach (FileInfo file in files)
-            {
-                list.Add(System.IO.Path.GetFileNameWithoutExtension(file.FullName));
+            List<string> langList = new List<string>();
+            DirectoryInfo di = new DirectoryInfo(SystemManager.GetProgrammPath() + "\\Lang");
+            FileInfo[] fi = di.GetFiles("*.txt");
+            foreach (FileInfo f in fi)
+            {                
+                // Keeps only the file name without .txt, the same name Init appends .txt to.
+                langList.Add(Path.GetFileNameWithoutExtension(f.FullName));
             }
-
-            return list;
+            return langList;
         }
     }
 }

@@ -5,7 +5,7 @@ using TouchAlarm.Helpers;
 
 namespace TouchAlarm.Forms
 {
-    public class AboutForm : DrivingCanvas
+    public partial class AboutForm : DrivingCanvas
     {
         Header head;
 

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace TouchAlarm.Forms
 {
-    public class AlarmsForm : DrivingCanvas
+    public partial class AlarmsForm : DrivingCanvas
     {
         Header head;
 
@@ -62,7 +62,7 @@ namespace TouchAlarm.Forms
             
             ListButton mainAlarm = new ListButton();
             mainAlarm.Name = "mainAlarm";
-            mainAlarm.Icon = SettingManager.AlarmList[0].Enabled ? PictureType.AlarmActive : PictureType.AlarmInActive;
+            mainAlarm.Icon = SettingManager.AlarmList[0].Enabled ? PictureType.ActiveAlarm : PictureType.PassiveAlarm;
             mainAlarm.Value = (SettingManager.AlarmList[0].Hour < 10 ? "0" : "") + SettingManager.AlarmList[0].Hour.ToString()
                 + ":" + (SettingManager.AlarmList[0].Minute < 10 ? "0" : "") + SettingManager.AlarmList[0].Minute.ToString();
             
@@ -75,7 +75,7 @@ namespace TouchAlarm.Forms
             {
                 ListButton alarm = new ListButton();
                 alarm.Name = l10n.GetString("Alarm") + " " + i.ToString();
-                alarm.Icon = SettingManager.AlarmList[i].Enabled ? PictureType.AlarmActive : PictureType.AlarmInActive;
+                alarm.Icon = SettingManager.AlarmList[i].Enabled ? PictureType.ActiveAlarm : PictureType.PassiveAlarm;
                 alarm.Value = (SettingManager.AlarmList[i].Hour < 10 ? "0" : "") + SettingManager.AlarmList[i].Hour.ToString()
                     + ":" + (SettingManager.AlarmList[i].Minute < 10 ? "0" : "") + SettingManager.AlarmList[i].Minute.ToString();
                 alarm.onClick = Back;

@@ -49,7 +49,7 @@ namespace TouchAlarm.Forms
 				string path = string.Format("http://www.activation.example/onlineactivator-ta.php?activationType={0}&ownerId={1}&ownerName={2}",
 								"sms",
 								SettingManager.Number,
-								Helpers.DeviceID.DeviceID.GetDeviceID());
+								DeviceID.DeviceID.GetDeviceID());
 				Uri adr = new Uri(path);
 				MyReq = (HttpWebRequest)WebRequest.Create(adr);
 				MyReq.Method = "POST";
@@ -129,7 +129,7 @@ namespace TouchAlarm.Forms
 
 		private void InitializeComponent()
 		{
-			this.head = new TouchAlarm.Forms.Header(this.Canvas.Parent);
+			this.head = new TouchAlarm.Header(this.Canvas.Parent);
 			this.head.Name = "checkMail";
 			this.memoMail = new TouchAlarm.ListMemo();
 			this.memoMail.Text = "E-mail: ";

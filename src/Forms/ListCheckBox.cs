@@ -177,8 +177,9 @@ namespace TouchAlarm.Forms
         /// <summary>
         /// Empty, because layout is fixed in Initialize.
         /// </summary>
-        public void Calculate()
+        public bool Calculate()
         {
+            return false;
         }
 
         public Image LeftSide

@@ -7,7 +7,7 @@ using System.Threading;
 
 namespace TouchAlarm.Forms
 {
-    public class MainForm : DrivingCanvas
+    public partial class MainForm : DrivingCanvas
     {
         Header head;
 

@@ -5,7 +5,7 @@ namespace TouchAlarm.Forms
     /// <summary>
     /// Nag screen
     /// </summary>
-    public class NagScreenForm : DrivingCanvas
+    public partial class NagScreenForm : DrivingCanvas
     {
         private Header head;
         private ListMemo memoAbout;

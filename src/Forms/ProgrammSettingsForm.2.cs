@@ -7,7 +7,7 @@ using TouchAlarm;
 
 namespace TouchAlarm.Forms
 {
-    public class ProgrammSettingsForm : DrivingCanvas
+    public partial class ProgrammSettingsForm : DrivingCanvas
     {
         private Header head;
         private ScrollingList menu;

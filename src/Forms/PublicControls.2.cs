@@ -9,9 +9,10 @@ namespace TouchAlarm.Forms
 {
     using System.Windows.Forms;
     using System.Drawing;
+    using Button = TouchAlarm.Button;
     
     // Общие кнопки и меню
-    public class PublicControls
+    public partial class PublicControls
     {        
         private static Button _btnClose;
         private static WaitingForm _wait;

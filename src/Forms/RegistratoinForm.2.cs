@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace TouchAlarm.Forms
 {
-    public class RegistratoinForm : DrivingCanvas     
+    public partial class RegistratoinForm : DrivingCanvas     
     {
         
         private Header head;

@@ -125,7 +125,7 @@ namespace TouchAlarm.Forms
 				string path = string.Format("http://www.activation.example/onlineactivator-ta.php?activationType={0}&ownerId={1}&ownerName={2}",
 								"sms",
 								SettingManager.Number,
-								Helpers.DeviceID.DeviceID.GetDeviceID());
+								DeviceID.DeviceID.GetDeviceID());
 				Uri adr = new Uri(path);
 				MyReq = (HttpWebRequest)WebRequest.Create(adr);
 				MyReq.Method = "POST";
@@ -184,7 +184,7 @@ namespace TouchAlarm.Forms
 
 		private void InitializeComponent()
 		{
-			this.head = new TouchAlarm.Forms.Header(Canvas.Parent);
+			this.head = new TouchAlarm.Header(Canvas.Parent);
 			this.head.Name = "inputPhone";
 			this.number = new TouchAlarm.Label(Canvas.Parent, ControlsType.Number);
 			this.number.Text = "";

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 namespace TouchAlarm.Forms
 {
-    public class SendSMSForm : DrivingCanvas
+    public partial class SendSMSForm : DrivingCanvas
     {
         private Header head;
         private ListMemo memoRegInfo;

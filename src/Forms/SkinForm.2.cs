@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace TouchAlarm.Forms
 {
-    public class SkinForm : DrivingCanvas
+    public partial class SkinForm : DrivingCanvas
     {
         Header head;
 

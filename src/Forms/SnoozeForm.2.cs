@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace TouchAlarm.Forms
 {
-	public class SnoozeForm : DrivingCanvas
+	public partial class SnoozeForm : DrivingCanvas
 	{
 		private Header head;
 		private ScrollingList menu;

@@ -6,7 +6,7 @@ using System.IO;
 using System.Windows.Forms;
 namespace TouchAlarm.Forms 
 {
-    public class UninstallForm : DrivingCanvas 
+    public partial class UninstallForm : DrivingCanvas 
     {
 
         private Header head;

@@ -1,6 +1,6 @@
 namespace TouchAlarm.Forms
 {
-    public class UpdateForm : DrivingCanvas
+    public partial class UpdateForm : DrivingCanvas
     {
         private Header head;
         private ListMemo memoAbout;

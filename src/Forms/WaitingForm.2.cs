@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 namespace TouchAlarm.Forms
 {
-    public class WaitingForm : DrivingCanvas
+    public partial class WaitingForm : DrivingCanvas
     {
         Header head;
 

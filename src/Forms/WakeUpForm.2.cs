@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace TouchAlarm.Forms
 {
-	public class WakeUpForm : DrivingCanvas
+	public partial class WakeUpForm : DrivingCanvas
 	{
 		private Clock _clock;
 		private Slider _slider;

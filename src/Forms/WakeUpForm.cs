@@ -5,130 +5,15 @@ using System.IO;
 
 namespace TouchAlarm.Forms
 {
-	public class WakeUpForm : DrivingCanvas
+	public partial class WakeUpForm : DrivingCanvas
 	{
-		Clock _clock;
-		Slider _slider;
-		Button _btnSnooze;
-		Button _btnSnoozeMore;
-		Timer tim;
 
-      	private void InitializeComponent()
-		{
-			_clock = new Clock(Canvas.Parent);
-			_clock.Initialize();
-			_slider = new Slider(Canvas.Parent);
-			_slider.Text = "slideToStop";
-			_slider.Initialize();
 
-			_btnSnooze = new Button(Canvas.Parent, ControlsType.BtnSnooze);
-			_btnSnooze.Name = "Snooze";
-			_btnSnooze.Text = "Snooze";
-			_btnSnooze.Image = PictureType.BtnSnooze;
-			_btnSnooze.ImageDown = PictureType.BtnSnoozePuched;
-			_btnSnooze.Background = PictureType.ShadowBackground;
-			
-			
-			
-			_btnSnooze.Hide();
-
-			_btnSnoozeMore = new Button(Canvas.Parent, ControlsType.BtnMoreSnooze);
-			_btnSnoozeMore.Name = "SnoozeMore";
-			_btnSnoozeMore.Image = PictureType.BtnMoreSnooze;
-			_btnSnoozeMore.ImageDown = PictureType.BtnMoreSnoozePuched;
-			_btnSnoozeMore.Background = PictureType.ShadowBackground;
-			
-			_btnSnoozeMore.Hide();
-			
-			AddControl(_btnSnooze);
-			AddControl(_btnSnoozeMore);
-			
-			
-			
-			AddControl(_clock);
-			AddControl(_slider);
-			
-			Timer tim = new Timer();
-			tim.Interval = 5000;
-			tim.Tick += new EventHandler(tim_Tick); 
-			tim.Enabled = true;
-		}
-
-		private void tim_Tick(object sender, EventArgs e)
-		{
-			SystemManager.WakeUp();
-			
-			if (Canvas != null)
-				((Form)Canvas.Parent).TopMost = true;
-			
-			if (SettingManager.CurrentAlarm != null)
-			{
-				Alarm alr = SettingManager.CurrentAlarm;
-				AlarmManager.SelectCurentAlarm();
-				
-				if (alr != SettingManager.CurrentAlarm)
-				{
-					alr.SnoozeTime = 0;
-					StartPlay();
-				}
-			}
-		}
 
 		private int vol = 100;
 
-		public WakeUpForm(PictureBox canvas)
-		{
-			Canvas = canvas;
 
 
-			this.Background = PictureType.ShadowBackground;
-
-			this.Initialize();
-			
-			InitializeComponent();
-			
-			AlarmManager.SelectCurentAlarm();
-			
-			for (int i = 0; i < 10; i++)
-			{
-				if (File.Exists(SoundManager.GetSoundByName(SettingManager.Sound)))
-					break;
-				System.Threading.Thread.Sleep(1000);
-			}
-			
-			_btnSnoozeMore.onClick = new ActionDelegate(Snooze);
-			_btnSnooze.onClick = new ActionDelegate(QuickSnooze);
-			_slider.onSlide = new ActionDelegate(Exit);
-
-			SoundManager.SetMaxVolume();
-
-			tim = new Timer();
-			tim.Enabled = false;
-			tim.Interval = 1000;
-			tim.Tick += new EventHandler(timer_Tick);
-
-			StartPlay();
-		}
-
-		private void Snooze(object sender)
-		{
-			AlarmManager.SetWakeUpTime();
-			SoundManager.StopPlayFile();
-			SystemManager.VibrateOff();
-			SlideController.SlideTo(FormType.SnoozeForm, Direction.Right);
-			snooze = true;
-		}
-
-		private void QuickSnooze(object sender)
-		{
-			SettingManager.CurrentAlarm.SnoozeTime += 5;
-			AlarmManager.SetWakeUpTime();
-			SoundManager.StopPlayFile();
-			SoundManager.RestoreVolume();
-			SystemManager.VibrateOff();
-			Loger.StopLog();
-			System.Windows.Forms.Application.Exit();
-		}
 
 		private bool snooze = false;
 		
@@ -198,22 +83,7 @@ namespace TouchAlarm.Forms
 				tim.Enabled = false;
 		}
 
-		private void Exit(object sender)
-		{
-			Stop();
-			SettingManager.CurrentAlarm.SnoozeTime = 0;
-			AlarmManager.SetWakeUpTime();
-			SoundManager.StopPlayFile();
-            SoundManager.RestoreVolume();
-			SystemManager.VibrateOff();
-			Loger.StopLog();
-			System.Windows.Forms.Application.Exit();
-		}
 
-		public override void LoadSettings()
-		{
-			
-		}
 
 	}
 }

@@ -1,6 +1,6 @@
 namespace TouchAlarm.Forms
 {
-    public class WeekForm : DrivingCanvas
+    public partial class WeekForm : DrivingCanvas
     {
 
         Header head;

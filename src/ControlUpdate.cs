@@ -1,6 +1,0 @@
-using Microsoft.WindowsMobile.Status;
-
-namespace TouchAlarm
-{
-    public delegate void UpdateDelegate();
-}

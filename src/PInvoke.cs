@@ -1,6 +1,0 @@
-using System.Windows.Forms;
-
-namespace TouchAlarm
-{
-	public delegate void PurchasedSmsReservedHandler(string smsBody);
-}

@@ -1,5 +1,0 @@
-namespace TouchAlarm
-{
-	public enum ScreenType { Standard, Wide, Square, None }
-	
-}

@@ -1,9 +1,0 @@
-namespace TouchAlarm
-{
-	public enum SourceConstantAlpha : byte
-	{
-		Transparent = 0x00,
-		Opaque = 0xFF
-		
-	}
-}
