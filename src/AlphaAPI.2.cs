@@ -99,7 +99,7 @@ namespace TouchAlarm
             
             Guid imgFactoryCLSID = new Guid("327ABDA8-072B-11D3-9D7B-0000F81EF32E");
  
-            IImagingFactory pImgFactory = (IImagingFactory)Activator.CreateInstance(Type.GetTypeFromCLSID(imgFactoryCLSID));
+            IImagingFactory pImgFactory = new ImagingFactory();
  
             pImgFactory.CreateImageFromFile(pathToImage, out pImage);
  

@@ -18,6 +18,7 @@ namespace TouchAlarm
         /// Declared as a class so it is passed to the native call as a pointer, which the call
         /// fills in.
         /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
         private class NLED_COUNT_INFO
         {
             public int cLeds;
@@ -26,6 +27,7 @@ namespace TouchAlarm
         /// <summary>
         /// Структура для управления светодиодом
         /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
         private class NLED_SETTINGS_INFO
         {
             public uint LedNum; //!< Порядковый номер LED	

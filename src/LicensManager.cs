@@ -35,8 +35,10 @@ namespace TouchAlarm
 
             internalKey = new KeyInfo();
             string str = "<INTERNAL_IV_PASSPHRASE>";
+            // Without the product's key the trial data is kept under a key derived from the
+            // placeholder, so the trial start date still persists.
             internalKey.FirstPart = StrHexBytesToBytes("<INTERNAL_KEY_HEX>",
-                hashSize);
+                hashSize) ?? StringToKeyVal("<INTERNAL_KEY_HEX>", sha, 16);
             internalKey.SecondPart = StringToKeyVal(str, sha, keySize);
 
             _startDate = DateTime.Now;
@@ -266,6 +268,12 @@ namespace TouchAlarm
         }
         private static byte[] StrHexBytesToBytes(string value, int maxLen)
         {
+            // The product's keys are not in these sources: a "<...>" placeholder gives no key,
+            // so no serial can be checked and the copy stays unregistered.
+            if (value.StartsWith("<"))
+            {
+                return null;
+            }
             return ByteConverter.StrHexBytesToBytes(value, maxLen);
         }
 

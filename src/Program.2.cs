@@ -45,6 +45,7 @@ namespace TouchAlarm
             this.ControlBox = false;
             this.Controls.Add(this.pictureBox);
             this.Location = new System.Drawing.Point(0, 0);
+            this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Name = "WMForm";
             this.Text = "Touch Alarm";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;

@@ -7,7 +7,7 @@ namespace TouchAlarm
 {
     public class SettingManager
     {
-        private const string TouchAlarmkeyPath = @"\Software\JalnoVex\Touch Alarm";
+        private const string TouchAlarmkeyPath = @"Software\JalnoVex\Touch Alarm";
         private const string alarmsKeyName = "Alarms";
 
         private static RegistryKey _rKey = null;

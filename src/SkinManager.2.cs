@@ -45,14 +45,19 @@ namespace TouchAlarm
         {
             SkinManager._skinList.Clear();
 
-            RegistryKey skins = Registry.CurrentUser.CreateSubKey(@"\Software\JalnoVex\Touch Alarm\Skin");
+            RegistryKey skins = Registry.CurrentUser.CreateSubKey(@"Software\JalnoVex\Touch Alarm\Skin");
+            if (skins.GetValue("Default") == null)
+            {
+                // As the installer does: the Default skin shipped in the program folder.
+                skins.SetValue("Default", SystemManager.GetProgrammPath() + @"\Skins\Default");
+            }
             String[] values = skins.GetValueNames();
             foreach (string value in values)
             {
                 _skinList.Add(value.Replace("\0",""), ((string)skins.GetValue(value)).Replace("\0", ""));
             }
             skins.Close();
-            skins = Registry.CurrentUser.CreateSubKey(@"\Software\JalnoVex\Touch Alarm Skin");
+            skins = Registry.CurrentUser.CreateSubKey(@"Software\JalnoVex\Touch Alarm Skin");
             values = skins.GetValueNames();
             foreach (string value in values)
             {
@@ -92,14 +97,14 @@ namespace TouchAlarm
             {
                 case ScreenType.Square:
                     if (File.Exists(GetSkinPath()+@"\S"+path))
-                        return new Bitmap(GetSkinPath()+@"\S"+path);
+                        return new Bitmap((GetSkinPath()+@"\S"+path).Replace('\\', Path.DirectorySeparatorChar));
                     break;
                 case ScreenType.Wide:
                     if (File.Exists(GetSkinPath() + @"\W" + path))
-                        return new Bitmap(GetSkinPath() + @"\W" + path);
+                        return new Bitmap((GetSkinPath() + @"\W" + path).Replace('\\', Path.DirectorySeparatorChar));
                     break;
             }
-            return new Bitmap(GetSkinPath()+path);
+            return new Bitmap((GetSkinPath()+path).Replace('\\', Path.DirectorySeparatorChar));
         }
 
         public static Bitmap ResizePicture(Bitmap bmp)

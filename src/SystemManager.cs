@@ -67,7 +67,7 @@ namespace TouchAlarm
         {
             // CreateSubKey opens the key and creates it if absent, so each call overwrites the
             // same values.
-            RegistryKey key = Registry.LocalMachine.CreateSubKey(@"\Software\Microsoft\Clock\0");
+            RegistryKey key = Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Clock\0");
 
             // Only a future time outside the DateTime.MaxValue year arms the alarm; any other time
             // writes AlarmFlags 0 and leaves the remaining values as they were.
