@@ -12,6 +12,101 @@ using System.Drawing;
 
 namespace TouchAlarm
 {
+#if VERSION_1_8
+    class FMODCEPlayer
+    {
+        [DllImport("fmodce.dll")]
+        public static extern String FSOUND_GetDriverName(int id);
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_SetMixer(int mixer);
+        [DllImport("fmodce.dll")]
+        public static extern uint FSOUND_Sample_GetMode(IntPtr stream);
+        [DllImport("fmodce.dll")]
+        public static extern uint FSOUND_Stream_GetMode(IntPtr stream);        
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_Sample_SetMode(IntPtr stream,uint mode);
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_Stream_SetMode(IntPtr stream, uint mode);        
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_Stream_SetLoopCount(IntPtr stream, int count);
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_SetLoopMode(int channel, uint loopmode);
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_Stream_SetLoopPoints(IntPtr stream, uint loopstart, uint loopend);        
+        [DllImport("fmodce.dll")]
+        public static extern void FSOUND_Sample_Free(IntPtr sptr);
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_Stream_Close(IntPtr stream);
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_Sample_SetDefaults(IntPtr sptr, int deffreq, int defvol, int defpan, int defpri);
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_Sample_Lock(IntPtr sptr, int offset, int length,IntPtr ptr1,IntPtr ptr2, IntPtr len1,IntPtr len2);
+        [DllImport("fmodce.dll")]
+        public static extern IntPtr FSOUND_Stream_GetSample(IntPtr fstream);
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_Stream_SetBufferSize(int ms);
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_Init(int mixrate, int maxsoftwarechannels, int flags);
+        [DllImport("fmodce.dll")]
+        public static extern int FSOUND_Stream_GetLength(IntPtr fstream);
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_SetPaused(int channel, bool paused);
+        [DllImport("fmodce.dll")]
+        public static extern int FSOUND_Stream_GetLengthMs(IntPtr fstream);
+        [DllImport("fmodce.dll")]
+        public static extern uint FSOUND_Stream_GetPosition(IntPtr fstream);
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_SetVolume(int channel, int vol);
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_SetVolumeAbsolute(int channel, int vol);
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_Stream_SetTime(IntPtr stream, int ms);
+        [DllImport("fmodce.dll")]
+        public static extern IntPtr FSOUND_Stream_Open(IntPtr data , int mode, int offset, int length);
+        [DllImport("fmodce.dll")]
+        public static extern int FSOUND_Stream_Play(int channel, IntPtr fstream);
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_Stream_SetPosition(IntPtr fstream,uint position);
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_Stream_Stop(IntPtr fstream);
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_SetBufferSize(int buferSize);
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_StopSound(int channel);
+        [DllImport("fmodce.dll")]
+        public static extern int FSOUND_GetError();
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_Close();
+        [DllImport("fmodce.dll")]
+        public static extern bool FSOUND_Stream_SetEndCallback(IntPtr fstream, IntPtr callBack, IntPtr userData);
+
+        public static IntPtr FMOD_getStream(String filename)
+        {
+            byte[] array = System.Text.Encoding.Default.GetBytes(filename.ToLower() + '\0');
+            GCHandle fptr = GCHandle.Alloc(array, GCHandleType.Pinned);
+
+            if (Environment.Version.Major == 1)
+                return new IntPtr(fptr.AddrOfPinnedObject().ToInt32() + 4);
+            return fptr.AddrOfPinnedObject();
+                       
+        }
+        public static IntPtr FMOD_getStream_old(String filename)
+        {
+            byte[] array = System.Text.Encoding.Default.GetBytes(filename);
+            GCHandle fptr = GCHandle.Alloc(array, GCHandleType.Pinned);
+            IntPtr ptr;
+                        
+            if (Environment.Version.Major == 1)
+                ptr = new IntPtr(fptr.AddrOfPinnedObject().ToInt32() + 4);
+            else 
+                ptr = fptr.AddrOfPinnedObject();
+            if (fptr.IsAllocated) fptr.Free();
+            return ptr;
+        }
+    }
+
+
+#endif
     /// <summary>
     /// Класс, отвечающий за логирование действий
     /// </summary>
@@ -132,3 +227,123 @@ namespace TouchAlarm
         }
     }
 }
+#if VERSION_1_8
+        }
+
+        public PictureType ImageType
+        {
+            set { 
+                _imgType = value;
+            }
+        }
+
+        public Picture(Control ParentControl)
+        {
+            _parentControl = ParentControl;
+
+            _canvasForDraw = new PictureBox();
+            _parentControl.Controls.Add(_canvasForDraw);
+            _parentControl.Controls.SetChildIndex(_canvasForDraw, 0);
+        }
+
+        public Boolean Visible {
+            get { return _visible; }
+            set { _visible = value; }
+        }
+
+        public Rectangle Location
+        {
+            get { return _location; }
+        }
+
+        public void MouseDown(object sender, MouseEventArgs e)
+        {
+
+        }
+
+        public void MouseMove(object sender, MouseEventArgs e)
+        {
+
+        }
+
+        public void MouseUp(object sender, MouseEventArgs e)
+        {
+
+        }
+
+        public void RedrawAll()
+        {
+            _isChanged = true;
+            Draw();
+        }
+
+        public Boolean Draw()
+        {
+            if (_isChanged)
+            {
+                Graphics.FromImage(_canvasForDraw.Image).DrawImage(_background, -_location.X, -_location.Y);
+                AlphaAPI.DrawImageTransparent(Graphics.FromImage(_canvasForDraw.Image), _img);
+                _isChanged = false;
+                _isUpdated = true;
+                return true;
+            }
+            return false;
+        }
+
+        public void Update()
+        {
+            if (_isUpdated)
+            {
+                _isUpdated = false;
+                _canvasForDraw.Image = _canvasForDraw.Image;
+                _canvasForDraw.Update();
+            }
+        }
+
+        public void Show()
+        {
+            _canvasForDraw.Show();
+        }
+
+        public void Hide()
+        {
+            _canvasForDraw.Hide();
+        }
+
+        public Image GetImage()
+        {
+            return _canvasForDraw.Image;
+        }
+
+        public void Initialize()
+        {
+            _background = SkinManager.GetPicture(PictureType.Background);
+            _img = SkinManager.GetPicture(_imgType);
+            _location = SkinManager.Parametrs[_controlType].Location;
+
+            _canvasForDraw.Location = _location.Location;
+            _canvasForDraw.Height = _location.Height;
+            _canvasForDraw.Width = _location.Width;
+			if (_canvasForDraw.Image == null || ((_canvasForDraw.Image).Size != _location.Size))
+			{
+				if (_canvasForDraw.Image != null)
+				{
+					_canvasForDraw.Image.Dispose();
+					_canvasForDraw.Image = null;
+				}
+                _canvasForDraw.Image = new Bitmap(_location.Width, _location.Height);
+			}
+            System.GC.Collect();
+        }
+
+        public void Dispose()
+        {
+            _background = null;
+            _img = null;
+            _canvasForDraw.Image.Dispose();
+            _parentControl.Controls.Remove(_canvasForDraw);
+            _canvasForDraw.Dispose();
+        }
+    }
+}
+#endif

@@ -168,4 +168,56 @@ namespace TouchAlarm
 
 }
 
+#if VERSION_1_8
+    /// <summary>
+    /// Sequential layout keeps the four byte fields in declared order so the struct can be passed
+    /// to native alpha blending; each field takes the byte value of the matching enumeration.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+
+    public struct BlendFunction
+    {
+
+        public byte BlendOp;
+
+        public byte BlendFlags;
+
+        public byte SourceConstantAlpha;
+
+        public byte AlphaFormat;
+
+    }
+
+}
+
+namespace TouchAlarm.Forms
+{
+    /// <summary>
+    /// Names every screen of the program, including the waiting screen, so screens can be referred
+    /// to by value.
+    /// </summary>
+    public enum FormType
+    { 
+        MainForm,
+        AlarmSettingsForm,
+        RepeatForm,
+        SoundListForm,
+        ExplorerForm,
+        AlarmsForm,
+        AboutForm,
+        RegistrationForm,
+        ProgrammSettingsForm,
+        LanguageForm,
+        SkinForm,
+        CountryForm,
+        RestoreForm,
+        WaitForm,
+        SendSMSForm,
+        WakeUpForm,
+        SnoozeForm,
+        UpdateForm,
+        NagScreenForm
+    }
+}
+#endif
 #endregion

@@ -119,6 +119,18 @@ namespace TouchAlarm
             date.wSecond = (ushort)wakeuptime.Second;
             date.wMilliseconds = (ushort)wakeuptime.Millisecond;
 
+#if VERSION_1_8
+            systime.wYear = (ushort)wakeuptime.Year;
+            systime.wMonth = (ushort)wakeuptime.Month;
+            systime.wDay = (ushort)wakeuptime.Day;
+            systime.wDayOfWeek = (ushort)wakeuptime.DayOfWeek;
+            systime.wHour = (ushort)wakeuptime.Hour;
+            systime.wMinute = (ushort)wakeuptime.Minute;
+            systime.wSecond = (ushort)wakeuptime.Second;
+            systime.wMilliseconds = (ushort)wakeuptime.Millisecond;
+            // The path is wrapped in quotes before it is handed to the scheduler.
+            CeRunAppAtTime("\"" + programmPath + "\"", ref systime);
+#endif
             // The boolean result is only written to the log; a failure is not reported to the
             // caller.
             bool res = CeRunAppAtTime(programmPath, ref date);

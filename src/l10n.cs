@@ -1,4 +1,12 @@
 /*
+#if VERSION_1_8
+ * Keeps the interface strings for the chosen language in a static table and looks them up by key.
+ * Init rebuilds the table from the English file and then from the selected language file, so any
+ * key missing from the translation keeps its English text. Each file holds key, tab, value lines.
+ * GetString returns the stored text, fills runtime values into a few special keys, and returns an
+ * unknown key unchanged, so literal text passes through it as is. GetLanguageList offers every
+ * .txt file in the same folder as a language name.
+#endif
  * Loads tab-separated key/value text files into one static dictionary and answers lookups from it.
  * Init reads English first and then the file named by SettingManager.Language. The second file
  * overrides any keys it repeats, while English fills the gaps. GetString returns the stored text,
@@ -42,6 +50,13 @@ namespace TouchAlarm
                 string currVal = "";
                 while (!f.EndOfStream)
                 {
+#if VERSION_1_8
+                    string[] lines = sr.ReadLine().Split('\t');
+                    // A line without a tab continues the pending value on a new line, but only
+                    // once an entry has been stored; e.g. "Hint\tTap" followed by "to stop" yields
+                    // "Tap\nto stop" if an earlier entry exists.
+                    if (lines.Length < 2 && dico.Count > 0)
+#endif
                     string s = f.ReadLine();
                     string[] parts = s.Split('\t');
                     
@@ -75,6 +90,31 @@ namespace TouchAlarm
                 }
             }
             else
+#if VERSION_1_8
+                    {
+                        // On the first pass the key and value are both empty, so nothing is
+                        // stored; each entry is saved when the next key line starts, and the last
+                        // one after the loop.
+                        if (!string.IsNullOrEmpty(key + str))
+                            dico.Add(key, str);
+                        key = lines[0].Trim();
+                        str = lines[1].Trim();
+                    }
+                }
+                sr.Close();
+                if (!string.IsNullOrEmpty(key + str))
+                    dico.Add(key, str);
+                foreach (string k in dico.Keys)
+                {
+                    // Removing before adding lets a later file override a key loaded from English.
+                    _constants.Remove(k);
+                    _constants.Add(k, dico[k]);
+                }
+
+            }
+            else
+            {
+#endif
                 Loger.writeToLog("Language not found:" + filePath);
         }
 

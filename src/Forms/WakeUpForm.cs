@@ -14,6 +14,92 @@ namespace TouchAlarm.Forms
 
 
 
+#if VERSION_1_8
+			AddControl(_clock);
+			AddControl(_slider);
+			
+			Timer tim = new Timer();
+			tim.Interval = 5000;
+			tim.Tick += new EventHandler(tim_Tick); 
+			tim.Enabled = true;
+		}
+
+		private void tim_Tick(object sender, EventArgs e)
+		{
+			SystemManager.WakeUp();
+			
+			if (Canvas != null)
+				((Form)Canvas.Parent).TopMost = true;
+			
+			if (SettingManager.CurrentAlarm != null)
+			{
+				Alarm alr = SettingManager.CurrentAlarm;
+				AlarmManager.SelectCurentAlarm();
+				
+				if (alr != SettingManager.CurrentAlarm)
+				{
+					alr.SnoozeTime = 0;
+					StartPlay();
+				}
+			}
+		}
+
+		private int vol = 100;
+
+		public WakeUpForm(PictureBox canvas)
+		{
+			Canvas = canvas;
+
+
+			this.Background = PictureType.ShadowBackground;
+
+			this.Initialize();
+			
+			InitializeComponent();
+			
+			AlarmManager.SelectCurentAlarm();
+			
+			for (int i = 0; i < 10; i++)
+			{
+				if (File.Exists(SoundManager.GetSoundByName(SettingManager.Sound)))
+					break;
+				System.Threading.Thread.Sleep(1000);
+			}
+			
+			_btnSnoozeMore.onClick = new ActionDelegate(Snooze);
+			_btnSnooze.onClick = new ActionDelegate(QuickSnooze);
+			_slider.onSlide = new ActionDelegate(Exit);
+
+			SoundManager.SetMaxVolume();
+
+			tim = new Timer();
+			tim.Enabled = false;
+			tim.Interval = 1000;
+			tim.Tick += new EventHandler(timer_Tick);
+
+			StartPlay();
+		}
+
+		private void Snooze(object sender)
+		{
+			AlarmManager.SetWakeUpTime();
+			SoundManager.StopPlayFile();
+			SystemManager.VibrateOff();
+			SlideController.SlideTo(FormType.SnoozeForm, Direction.Right);
+			snooze = true;
+		}
+
+		private void QuickSnooze(object sender)
+		{
+			SettingManager.CurrentAlarm.SnoozeTime += 5;
+			AlarmManager.SetWakeUpTime();
+			SoundManager.StopPlayFile();
+			SoundManager.RestoreVolume();
+			SystemManager.VibrateOff();
+			Loger.StopLog();
+			System.Windows.Forms.Application.Exit();
+		}
+#endif
 
 		private bool snooze = false;
 		
