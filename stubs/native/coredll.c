@@ -92,14 +92,18 @@ typedef struct { uint32_t led_num, off_on_blink; int32_t total, on, off, meta_on
 int NLedSetDevice(uint32_t id, const NLED_SETTINGS_INFO *info)
 {
     static const char *names[] = { "OFF", "ON", "BLINK" };
+    static char last_on[32] = "never";
     char path[4096];
     FILE *f;
+    time_t now = time(NULL);
     if (id != 2 || !info || info->led_num != 0 || info->off_on_blink > 2)
         return 0;
     record_path(path, sizeof path, "NLedSetDevice.txt");
     if (!(f = fopen(path, "w")))
         return 0;
-    fprintf(f, "vibrator %s\n", names[info->off_on_blink]);
+    if (info->off_on_blink == 1)
+        strftime(last_on, sizeof last_on, "%Y-%m-%d %H:%M:%S", localtime(&now));
+    fprintf(f, "vibrator %s\nlast on: %s\n", names[info->off_on_blink], last_on);
     fclose(f);
     return 1;
 }

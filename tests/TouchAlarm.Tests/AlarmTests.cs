@@ -1,0 +1,118 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using TouchAlarm.Forms;
+using Xunit;
+
+namespace TouchAlarm.Tests
+{
+    public class AlarmTests
+    {
+        public AlarmTests()
+        {
+            Program.ClearRegistry();
+        }
+
+        static DateTime Today(int hour, int minute)
+        {
+            return DateTime.Today.AddHours(hour).AddMinutes(minute);
+        }
+
+        // What the rolls set is stored on the alarm in the registry and scheduled through WakeUp.exe.
+        [Fact]
+        public void TimeFromTheRollsIsStoredAndScheduled()
+        {
+            DateTime past = DateTime.Now.AddMinutes(-1);
+            SettingManager.Hour = past.Hour;
+            SettingManager.Minute = past.Minute;
+            AlarmManager.SetWakeUpTime();
+            SettingManager.LoadSettings();
+            Assert.Equal(past.Hour, SettingManager.Hour);
+            Assert.Equal(past.Minute, SettingManager.Minute);
+            DateTime next = Today(past.Hour, past.Minute).AddDays(past.Date < DateTime.Today ? 0 : 1);
+            Assert.Equal(Program.At(next.AddSeconds(-20)), Program.ScheduledRun("WakeUp.exe"));
+        }
+
+        // Repeat days move the alarm to the next chosen day; a disabled or never-repeating alarm has no time.
+        [Fact]
+        public void NextAlarmFollowsRepeatDaysAndSkipsDisabledAlarms()
+        {
+            DateTime soon = DateTime.Now.AddMinutes(2);
+            SettingManager.Hour = soon.Hour;
+            SettingManager.Minute = soon.Minute;
+            DateTime today = Today(soon.Hour, soon.Minute).AddDays(soon.Date > DateTime.Today ? 1 : 0);
+            Assert.Equal(today, SettingManager.CurrentAlarm.GetTimeForAlarm());
+            DayOfWeek inTwoDays = today.AddDays(2).DayOfWeek;
+            SettingManager.Always = false;
+            Assert.Equal(DateTime.MaxValue, SettingManager.CurrentAlarm.GetTimeForAlarm());
+            typeof(SettingManager).GetProperty(inTwoDays.ToString()).SetValue(null, true);
+            Assert.Equal(today.AddDays(2), SettingManager.CurrentAlarm.GetTimeForAlarm());
+
+            SettingManager.AddAlarm();
+            SettingManager.Hour = soon.Hour;
+            SettingManager.Minute = soon.Minute;
+            AlarmManager.SetWakeUpTime();
+            Assert.Equal(Program.At(today.AddSeconds(-20)), Program.ScheduledRun("WakeUp.exe"));
+            SettingManager.Enabled = false;
+            Assert.Equal(DateTime.MaxValue, SettingManager.CurrentAlarm.GetTimeForAlarm());
+            AlarmManager.SetWakeUpTime();
+            Assert.Equal(Program.At(today.AddDays(2).AddSeconds(-20)), Program.ScheduledRun("WakeUp.exe"));
+        }
+
+        // A deleted alarm leaves the registry and the schedule; the main alarm cannot be deleted.
+        [Fact]
+        public void DeletingAnAlarmRemovesItAndItsWakeUp()
+        {
+            SettingManager.Enabled = false;
+            SettingManager.AddAlarm();
+            AlarmManager.SetWakeUpTime();
+            Assert.NotNull(Registry.CurrentUser.OpenSubKey(@"Software\JalnoVex\Touch Alarm\Alarms\001"));
+            Assert.StartsWith(Program.At(DateTime.Now).Substring(0, 4), Program.ScheduledRun("WakeUp.exe"));
+            SettingManager.DelCurrentAlarm();
+            Assert.Null(Registry.CurrentUser.OpenSubKey(@"Software\JalnoVex\Touch Alarm\Alarms\001"));
+            Assert.True(SettingManager.CurrentAlarm.IsMain);
+            Assert.StartsWith("9999-12-31", Program.ScheduledRun("WakeUp.exe"));
+            SettingManager.DelCurrentAlarm();
+            Assert.Single(SettingManager.AlarmList);
+        }
+
+        // Sliding on the ringing screen stops the sound and schedules the alarm for the next day.
+        [Fact]
+        public void SlidingStopsTheRingingAlarmUntilTomorrow()
+        {
+            DateTime now = DateTime.Now;
+            SettingManager.Hour = now.Hour;
+            SettingManager.Minute = now.Minute;
+            using (WMForm form = Program.Start())
+            {
+                Assert.True(AlarmManager.ItIsTimeForAlarm());
+                AlarmManager.StartAlarm();
+                AlarmManager.UpdateAlarm();
+                Assert.Contains("state: playing", File.ReadAllText(Path.Combine(Program.Folder, "fmodce.txt")));
+                WakeUpForm wakeUp = new WakeUpForm(Program.Canvas(form));
+                Program.Call(wakeUp, "Exit", null);
+                Assert.Contains("state: stopped", File.ReadAllText(Path.Combine(Program.Folder, "fmodce.txt")));
+                Assert.Equal(Program.At(Today(now.Hour, now.Minute).AddDays(1).AddSeconds(-20)), Program.ScheduledRun("WakeUp.exe"));
+            }
+        }
+
+        // Snoozing moves the alarm by the chosen minutes from its time.
+        [Fact]
+        public void SnoozeMovesTheAlarmByTheChosenMinutes()
+        {
+            DateTime now = DateTime.Now;
+            SettingManager.Hour = now.Hour;
+            SettingManager.Minute = now.Minute;
+            using (WMForm form = Program.Start())
+            {
+                SnoozeForm snooze = new SnoozeForm(Program.Canvas(form));
+                foreach (System.Collections.DictionaryEntry choice in (System.Collections.IDictionary)Program.Field(typeof(SnoozeForm), "time").GetValue(snooze))
+                    if ((int)choice.Value == 10)
+                        Program.Call(snooze, "Snooze", choice.Key);
+                Assert.Equal(10, SettingManager.CurrentAlarm.SnoozeTime);
+                Assert.Equal(Program.At(Today(now.Hour, now.Minute).AddMinutes(10).AddSeconds(-20)), Program.ScheduledRun("WakeUp.exe"));
+            }
+        }
+    }
+}
