@@ -91,7 +91,7 @@ namespace TouchAlarm.Tests
                 AlarmManager.UpdateAlarm();
                 Assert.Contains("state: playing", File.ReadAllText(Path.Combine(Program.Folder, "fmodce.txt")));
                 WakeUpForm wakeUp = new WakeUpForm(Program.Canvas(form));
-                Program.Call(wakeUp, "Exit", null);
+                Program.Call(wakeUp, "Exit", (object)null);
                 Assert.Contains("state: stopped", File.ReadAllText(Path.Combine(Program.Folder, "fmodce.txt")));
                 Assert.Equal(Program.At(Today(now.Hour, now.Minute).AddDays(1).AddSeconds(-20)), Program.ScheduledRun("WakeUp.exe"));
             }

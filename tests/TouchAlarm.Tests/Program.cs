@@ -51,9 +51,9 @@ namespace TouchAlarm.Tests
             return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance);
         }
 
-        public static void Call(object target, string handler, object sender)
+        public static void Call(object target, string handler, params object[] sender)
         {
-            target.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, new[] { sender });
+            target.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, sender);
         }
 
         // The time at which WakeUp.exe is scheduled, as the CeRunAppAtTime stand-in recorded it.

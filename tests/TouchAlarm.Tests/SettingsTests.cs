@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using Microsoft.Win32;
+using TouchAlarm.Forms;
+using Xunit;
+
+namespace TouchAlarm.Tests
+{
+    public class SettingsTests
+    {
+        public SettingsTests()
+        {
+            Program.ClearRegistry();
+        }
+
+        // A chosen language is kept; its texts are shown, English fills the keys it lacks, unknown keys show as they are.
+        [Fact]
+        public void LanguageTextsFallBackToEnglish()
+        {
+            string file = Path.Combine(Program.Folder, "Lang", "Test.txt");
+            File.WriteAllText(file, "Alarm\tWecker\nslideToStop\tZum Beenden\nschieben\n");
+            try
+            {
+                SettingManager.Language = "Test";
+                SettingManager.LoadSettings();
+                l10n.Init();
+                Assert.Contains("Test", l10n.GetLanguageList());
+                Assert.Equal("Wecker", l10n.GetString("Alarm"));
+                Assert.Equal("Zum Beenden\nschieben", l10n.GetString("slideToStop"));
+                Assert.Equal("Every day", l10n.GetString("Always"));
+                Assert.Equal("noSuchKey", l10n.GetString("noSuchKey"));
+            }
+            finally
+            {
+                File.Delete(file);
+                SettingManager.Language = "English";
+                l10n.Init();
+            }
+        }
+
+        // A registered skin can be chosen; one that is no longer registered falls back to Default.
+        [Fact]
+        public void SkinSwitchesAndFallsBackToDefault()
+        {
+            SkinManager.Init();
+            string standard = SkinManager.GetSkinPath();
+            Registry.CurrentUser.CreateSubKey(@"Software\JalnoVex\Touch Alarm\Skin").SetValue("Second", standard + "2");
+            SkinManager.Init();
+            SettingManager.Skin = "Second";
+            Assert.Equal(standard + "2", SkinManager.GetSkinPath());
+            Assert.Equal((standard + @"\Clock\1.png").Replace('\\', '/'), SkinManager.GetClockNumberPath(1).Replace('\\', '/'));
+            SettingManager.Skin = "Removed";
+            Assert.Equal(standard, SkinManager.GetSkinPath());
+            Assert.Equal("Default", SettingManager.Skin);
+        }
+
+        // The snooze length chosen in the program settings is what the quick snooze on the ringing screen uses.
+        [Fact]
+        public void QuickSnoozeUsesTheSnoozeLengthSetting()
+        {
+            SettingManager.SnoozeTime = 30;
+            DateTime now = DateTime.Now;
+            SettingManager.Hour = now.Hour;
+            SettingManager.Minute = now.Minute;
+            using (WMForm form = Program.Start())
+            {
+                Assert.Equal(30, SettingManager.SnoozeTime);
+                Program.Call(new WakeUpForm(Program.Canvas(form)), "QuickSnooze", (object)null);
+                Assert.Equal(Program.At(DateTime.Today.AddHours(now.Hour).AddMinutes(now.Minute + 30).AddSeconds(-20)), Program.ScheduledRun("WakeUp.exe"));
+            }
+        }
+    }
+}
