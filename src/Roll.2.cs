@@ -143,7 +143,9 @@ namespace TouchAlarm
         }
         public void MouseMove(object sender, MouseEventArgs e)
         {
-
+            // As in ScrollingList: only a pressed move turns the roll.
+            if (e.Button == MouseButtons.None)
+                return;
             int X = e.X;
             int Y = e.Y;
             Position = Position + (_old_y - Y);

@@ -169,6 +169,9 @@ namespace TouchAlarm
 
         public void MouseMove(object sender, MouseEventArgs e)
         {
+            // A touchscreen moves only while pressed; a mouse under Mono also moves without a button.
+            if (e.Button == MouseButtons.None)
+                return;
             if (totalSize() > _location.Height)
             {
                 _dislocation = _temp_dislocation + ((e.Y) - this._y);
