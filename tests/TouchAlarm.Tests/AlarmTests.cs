@@ -114,5 +114,81 @@ namespace TouchAlarm.Tests
                 Assert.Equal(Program.At(Today(now.Hour, now.Minute).AddMinutes(10).AddSeconds(-20)), Program.ScheduledRun("WakeUp.exe"));
             }
         }
+
+        // A built-in sound plays as a preview and is stored on the alarm; the own-sound browser stays locked after the trial.
+        [Fact]
+        public void SoundIsPreviewedAndStoredAndOwnSoundsLockedAfterTheTrial()
+        {
+            string player = Path.Combine(Program.Folder, "fmodce.txt");
+            using (WMForm form = Program.Start())
+            {
+                SlideController.SlideTo(FormType.SoundListForm, Direction.Right);
+                DrivingCanvas sounds = Program.Screen;
+                object list = Program.Field(typeof(SoundListForm), "selSoundList").GetValue(sounds);
+                list.GetType().GetProperty("SelectIndex").SetValue(list, 0);
+                Program.Call(sounds, "ChangeSelectSound", (object)null);
+                Assert.Equal("Antelope", SettingManager.CurrentAlarm.Sound);
+                Assert.Contains("state: playing", File.ReadAllText(player));
+                Assert.Contains("Antelope.mp3\nloop: no", File.ReadAllText(player));
+                Program.Call(sounds, "ChangeSelectSound", (object)null);
+                Assert.Contains("state: stopped", File.ReadAllText(player));
+                Program.EndTrial();
+                Program.Call(sounds, "GoToExplorer", (object)null);
+                Assert.IsType<NagScreenForm>(Program.Screen);
+            }
+        }
+
+        // The list shows each alarm on or off; adding one makes it current, choosing one returns to it; adding is locked after the trial.
+        [Fact]
+        public void AlarmListAddsShowsAndSelectsAlarms()
+        {
+            using (WMForm form = Program.Start())
+            {
+                SlideController.SlideTo(FormType.AlarmsForm, Direction.Up);
+                Program.Call(Program.Screen, "AddAlarm", (object)null);
+                Assert.IsType<MainForm>(Program.Screen);
+                Assert.Equal(2, SettingManager.AlarmList.Count);
+                Assert.Same(SettingManager.AlarmList[1], SettingManager.CurrentAlarm);
+                SettingManager.Enabled = false;
+                SlideController.SlideTo(FormType.AlarmsForm, Direction.Up);
+                DrivingCanvas alarms = Program.Screen;
+                object list = Program.Field(typeof(AlarmsForm), "alarmList").GetValue(alarms);
+                var items = (System.Collections.IList)Program.Field(list.GetType(), "_items").GetValue(list);
+                Assert.Equal("ActiveAlarm", Program.Field(items[0].GetType(), "_iconType").GetValue(items[0]).ToString());
+                Assert.Equal("PassiveAlarm", Program.Field(items[1].GetType(), "_iconType").GetValue(items[1]).ToString());
+                Program.Call(alarms, "Back", items[0]);
+                Assert.IsType<MainForm>(Program.Screen);
+                Assert.True(SettingManager.CurrentAlarm.IsMain);
+                Program.EndTrial();
+                SlideController.SlideTo(FormType.AlarmsForm, Direction.Up);
+                Program.Call(Program.Screen, "AddAlarm", (object)null);
+                Assert.IsType<NagScreenForm>(Program.Screen);
+                Assert.Equal(2, SettingManager.AlarmList.Count);
+            }
+        }
+
+        // Unticking "every day" leaves the alarm never repeating (no wake-up); ticking one day schedules it on that day.
+        [Fact]
+        public void RepeatScreenStoresTheDaysAndReschedules()
+        {
+            DateTime soon = DateTime.Now.AddMinutes(2);
+            SettingManager.Hour = soon.Hour;
+            SettingManager.Minute = soon.Minute;
+            DateTime inTwoDays = DateTime.Today.AddDays(soon.Date > DateTime.Today ? 3 : 2).AddHours(soon.Hour).AddMinutes(soon.Minute);
+            using (WMForm form = Program.Start())
+            {
+                SlideController.SlideTo(FormType.RepeatForm, Direction.Right);
+                DrivingCanvas week = Program.Screen;
+                object always = Program.Field(typeof(WeekForm), "chAlways").GetValue(week);
+                always.GetType().GetProperty("Checked").SetValue(always, false);
+                Program.Call(week, "changeAlways", always);
+                Assert.True(SettingManager.Never);
+                Assert.StartsWith("9999-12-31", Program.ScheduledRun("WakeUp.exe"));
+                object day = Program.Field(typeof(WeekForm), "ch" + inTwoDays.DayOfWeek).GetValue(week);
+                day.GetType().GetProperty("Checked").SetValue(day, true);
+                Program.Call(week, "changeDay", day);
+                Assert.Equal(Program.At(inTwoDays.AddSeconds(-20)), Program.ScheduledRun("WakeUp.exe"));
+            }
+        }
     }
 }
