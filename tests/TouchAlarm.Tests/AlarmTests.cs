@@ -190,5 +190,22 @@ namespace TouchAlarm.Tests
                 Assert.Equal(Program.At(inTwoDays.AddSeconds(-20)), Program.ScheduledRun("WakeUp.exe"));
             }
         }
+
+        // Uninstalling cancels both scheduled runs and sets the skin back to Default.
+        [Fact]
+        public void UninstallCancelsTheScheduledRuns()
+        {
+            SettingManager.InternetConnection = true;
+            using (WMForm form = Program.Start())
+            {
+                Assert.NotNull(Program.ScheduledRun("WakeUp.exe"));
+                Assert.NotNull(Program.ScheduledRun("Synchronizer.exe"));
+                SettingManager.Skin = "Other";
+                Program.Call(new UninstallForm(Program.Canvas(form)), "CloseApplication", (object)null);
+                Assert.Null(Program.ScheduledRun("WakeUp.exe"));
+                Assert.Null(Program.ScheduledRun("Synchronizer.exe"));
+                Assert.Equal("Default", SettingManager.Skin);
+            }
+        }
     }
 }
