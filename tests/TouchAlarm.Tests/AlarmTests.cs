@@ -14,23 +14,17 @@ namespace TouchAlarm.Tests
             Program.ClearRegistry();
         }
 
-        static DateTime Today(int hour, int minute)
-        {
-            return DateTime.Today.AddHours(hour).AddMinutes(minute);
-        }
-
         // What the rolls set is stored on the alarm in the registry and scheduled through WakeUp.exe.
         [Fact]
         public void TimeFromTheRollsIsStoredAndScheduled()
         {
             DateTime past = DateTime.Now.AddMinutes(-1);
-            SettingManager.Hour = past.Hour;
-            SettingManager.Minute = past.Minute;
+            DateTime alarm = Program.SetAlarm(past);
             AlarmManager.SetWakeUpTime();
             SettingManager.LoadSettings();
             Assert.Equal(past.Hour, SettingManager.Hour);
             Assert.Equal(past.Minute, SettingManager.Minute);
-            DateTime next = Today(past.Hour, past.Minute).AddDays(past.Date < DateTime.Today ? 0 : 1);
+            DateTime next = alarm.AddDays(past.Date < DateTime.Today ? 0 : 1);
             Assert.Equal(Program.At(next.AddSeconds(-20)), Program.ScheduledRun("WakeUp.exe"));
         }
 
@@ -39,9 +33,7 @@ namespace TouchAlarm.Tests
         public void NextAlarmFollowsRepeatDaysAndSkipsDisabledAlarms()
         {
             DateTime soon = DateTime.Now.AddMinutes(2);
-            SettingManager.Hour = soon.Hour;
-            SettingManager.Minute = soon.Minute;
-            DateTime today = Today(soon.Hour, soon.Minute).AddDays(soon.Date > DateTime.Today ? 1 : 0);
+            DateTime today = Program.SetAlarm(soon).AddDays(soon.Date > DateTime.Today ? 1 : 0);
             Assert.Equal(today, SettingManager.CurrentAlarm.GetTimeForAlarm());
             DayOfWeek inTwoDays = today.AddDays(2).DayOfWeek;
             SettingManager.Always = false;
@@ -50,8 +42,7 @@ namespace TouchAlarm.Tests
             Assert.Equal(today.AddDays(2), SettingManager.CurrentAlarm.GetTimeForAlarm());
 
             SettingManager.AddAlarm();
-            SettingManager.Hour = soon.Hour;
-            SettingManager.Minute = soon.Minute;
+            Program.SetAlarm(soon);
             AlarmManager.SetWakeUpTime();
             Assert.Equal(Program.At(today.AddSeconds(-20)), Program.ScheduledRun("WakeUp.exe"));
             SettingManager.Enabled = false;
@@ -81,9 +72,7 @@ namespace TouchAlarm.Tests
         [Fact]
         public void SlidingStopsTheRingingAlarmUntilTomorrow()
         {
-            DateTime now = DateTime.Now;
-            SettingManager.Hour = now.Hour;
-            SettingManager.Minute = now.Minute;
+            DateTime alarm = Program.SetAlarm(DateTime.Now);
             using (WMForm form = Program.Start())
             {
                 Assert.True(AlarmManager.ItIsTimeForAlarm());
@@ -93,7 +82,7 @@ namespace TouchAlarm.Tests
                 WakeUpForm wakeUp = new WakeUpForm(Program.Canvas(form));
                 Program.Call(wakeUp, "Exit", (object)null);
                 Assert.Contains("state: stopped", File.ReadAllText(Path.Combine(Program.Folder, "fmodce.txt")));
-                Assert.Equal(Program.At(Today(now.Hour, now.Minute).AddDays(1).AddSeconds(-20)), Program.ScheduledRun("WakeUp.exe"));
+                Assert.Equal(Program.At(alarm.AddDays(1).AddSeconds(-20)), Program.ScheduledRun("WakeUp.exe"));
             }
         }
 
@@ -101,9 +90,7 @@ namespace TouchAlarm.Tests
         [Fact]
         public void SnoozeMovesTheAlarmByTheChosenMinutes()
         {
-            DateTime now = DateTime.Now;
-            SettingManager.Hour = now.Hour;
-            SettingManager.Minute = now.Minute;
+            DateTime alarm = Program.SetAlarm(DateTime.Now);
             using (WMForm form = Program.Start())
             {
                 SnoozeForm snooze = new SnoozeForm(Program.Canvas(form));
@@ -111,7 +98,7 @@ namespace TouchAlarm.Tests
                     if ((int)choice.Value == 10)
                         Program.Call(snooze, "Snooze", choice.Key);
                 Assert.Equal(10, SettingManager.CurrentAlarm.SnoozeTime);
-                Assert.Equal(Program.At(Today(now.Hour, now.Minute).AddMinutes(10).AddSeconds(-20)), Program.ScheduledRun("WakeUp.exe"));
+                Assert.Equal(Program.At(alarm.AddMinutes(10).AddSeconds(-20)), Program.ScheduledRun("WakeUp.exe"));
             }
         }
 
@@ -172,9 +159,7 @@ namespace TouchAlarm.Tests
         public void RepeatScreenStoresTheDaysAndReschedules()
         {
             DateTime soon = DateTime.Now.AddMinutes(2);
-            SettingManager.Hour = soon.Hour;
-            SettingManager.Minute = soon.Minute;
-            DateTime inTwoDays = DateTime.Today.AddDays(soon.Date > DateTime.Today ? 3 : 2).AddHours(soon.Hour).AddMinutes(soon.Minute);
+            DateTime inTwoDays = Program.SetAlarm(soon).AddDays(soon.Date > DateTime.Today ? 3 : 2);
             using (WMForm form = Program.Start())
             {
                 SlideController.SlideTo(FormType.RepeatForm, Direction.Right);

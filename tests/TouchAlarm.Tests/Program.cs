@@ -41,6 +41,14 @@ namespace TouchAlarm.Tests
             return (PictureBox)Field(typeof(WMForm), "pictureBox").GetValue(form);
         }
 
+        // Sets the current alarm to the hour and minute of the given time; returns that time of day today.
+        public static DateTime SetAlarm(DateTime time)
+        {
+            SettingManager.Hour = time.Hour;
+            SettingManager.Minute = time.Minute;
+            return DateTime.Today.AddHours(time.Hour).AddMinutes(time.Minute);
+        }
+
         public static DrivingCanvas Screen
         {
             get { return (DrivingCanvas)Field(typeof(SlideController), "currentCanvas").GetValue(null); }

@@ -59,14 +59,12 @@ namespace TouchAlarm.Tests
         public void QuickSnoozeUsesTheSnoozeLengthSetting()
         {
             SettingManager.SnoozeTime = 30;
-            DateTime now = DateTime.Now;
-            SettingManager.Hour = now.Hour;
-            SettingManager.Minute = now.Minute;
+            DateTime alarm = Program.SetAlarm(DateTime.Now);
             using (WMForm form = Program.Start())
             {
                 Assert.Equal(30, SettingManager.SnoozeTime);
                 Program.Call(new WakeUpForm(Program.Canvas(form)), "QuickSnooze", (object)null);
-                Assert.Equal(Program.At(DateTime.Today.AddHours(now.Hour).AddMinutes(now.Minute + 30).AddSeconds(-20)), Program.ScheduledRun("WakeUp.exe"));
+                Assert.Equal(Program.At(alarm.AddMinutes(30).AddSeconds(-20)), Program.ScheduledRun("WakeUp.exe"));
             }
         }
     }
