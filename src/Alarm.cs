@@ -166,6 +166,9 @@ namespace TouchAlarm
         {
             get
             {
+                // An alarm that is off or never repeats has no moment, so it is never due.
+                if (Never || !Enabled)
+                    return int.MaxValue;
                 DateTime now = DateTime.Now;
                 if (nearestTime != DateTime.MinValue)
                 {
@@ -320,6 +323,8 @@ namespace TouchAlarm
             }
             set
             {
+                // The alarm moment moves with the snooze (the time, day and switch setters reset it too).
+                nearestTime = DateTime.MinValue;
                 _rKey.SetValue("snooze", value);
                 _rKey.Flush();
             }

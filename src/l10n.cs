@@ -52,24 +52,24 @@ namespace TouchAlarm
                 {
 #if VERSION_1_8
                     string[] lines = sr.ReadLine().Split('\t');
-                    // A line without a tab continues the pending value on a new line, but only
-                    // once an entry has been stored; e.g. "Hint\tTap" followed by "to stop" yields
-                    // "Tap\nto stop" if an earlier entry exists.
-                    if (lines.Length < 2 && dico.Count > 0)
+                    // A line without a tab continues the pending value on a new line; e.g.
+                    // "Hint\tTap" followed by "to stop" yields "Tap\nto stop".
+                    if (lines.Length < 2 && !string.IsNullOrEmpty(key + str))
 #endif
                     string s = f.ReadLine();
                     string[] parts = s.Split('\t');
                     
-                    // A line without a tab continues the previous value on a new line, so
-                    // "key\tFirst" followed by "Second" stores "First\nSecond"; a line with a tab
-                    // first saves the pending pair and then starts a new one.
-                    if (parts.Length < 2 && newConstants.Count > 0)
+                    // A line without a tab continues the pending value on a new line, so
+                    // "key\tFirst" followed by "Second" stores "First\nSecond"; one before the first
+                    // key is skipped. A line with a tab first saves the pending pair and then starts
+                    // a new one; a repeated key keeps its last value.
+                    if (parts.Length < 2 && !String.IsNullOrEmpty(currKey + currVal))
                         currVal += "\n" + parts[0];
-                    else
+                    else if (parts.Length > 1)
                     {
                         // Skips the empty starting pair that exists before the first key is read.
                         if (!String.IsNullOrEmpty(currKey + currVal))
-                            newConstants.Add(currKey, currVal);
+                            newConstants[currKey] = currVal;
 
                         currKey = parts[0].Trim();
                         currVal = parts[1].Trim();
@@ -79,7 +79,7 @@ namespace TouchAlarm
 
                 // Saves the last pair, because no later keyed line is left to flush it.
                 if (!String.IsNullOrEmpty(currKey + currVal))
-                    newConstants.Add(currKey, currVal);
+                    newConstants[currKey] = currVal;
 
                 // Remove followed by Add lets this file overwrite keys loaded from an earlier file
                 // without throwing on duplicates.
@@ -94,16 +94,19 @@ namespace TouchAlarm
                     {
                         // On the first pass the key and value are both empty, so nothing is
                         // stored; each entry is saved when the next key line starts, and the last
-                        // one after the loop.
+                        // one after the loop. A line without a tab before the first key is skipped,
+                        // and a repeated key keeps its last value.
+                        if (lines.Length < 2)
+                            continue;
                         if (!string.IsNullOrEmpty(key + str))
-                            dico.Add(key, str);
+                            dico[key] = str;
                         key = lines[0].Trim();
                         str = lines[1].Trim();
                     }
                 }
                 sr.Close();
                 if (!string.IsNullOrEmpty(key + str))
-                    dico.Add(key, str);
+                    dico[key] = str;
                 foreach (string k in dico.Keys)
                 {
                     // Removing before adding lets a later file override a key loaded from English.

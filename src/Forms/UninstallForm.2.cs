@@ -99,6 +99,7 @@ namespace TouchAlarm.Forms
             menu = new ScrollingList(Canvas.Parent, ControlsType.FormMenu);
             menu.Add(memoNotice);
             menu.Add(selUninst);
+            menu.Add(btnOther);
 
             AddControl(head);
             AddControl(_btnClose);

@@ -1,6 +1,7 @@
 /*
  * Uninstall survey screen. The constructor sets up the skin, shared controls, localization and log
- * itself, then builds a notice and a list of reasons. Choosing a reason only writes it to the log.
+ * itself, then builds a notice, a list of reasons and an other-reason button that opens the site.
+ * Choosing a reason only writes it to the log.
  * The close handler passes DateTime.MinValue as the run time for two helper programs, resets the
  * skin setting to "Default" and exits.
  */
@@ -94,6 +95,7 @@ namespace TouchAlarm.Forms
                 ControlsType.FormMenu);
             menu.Add(memoNotice);
             menu.Add(selUninst);
+            menu.Add(btnOther);
            
             AddControl(head);
             
