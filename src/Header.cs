@@ -116,7 +116,7 @@ namespace TouchAlarm
                 // фон
                 g.DrawImage(_background, -_location.X, -_location.Y);
 
-                AlphaAPI.DrawImageTransparent(Graphics.FromImage(_canvasForDraw.Image), _head);
+                AlphaAPI.DrawImageTransparent(g, _head);
                 SizeF HeadSize = g.MeasureString(l10n.GetString(_name), _HeadFont);
                 if (_fps)
                 {
@@ -143,11 +143,12 @@ namespace TouchAlarm
                 _hour = DateTime.Now.Hour;
                 _minute = DateTime.Now.Minute;
                 string str = (_hour < 10 ? "0" : "") + _hour.ToString() + " : " + (_minute < 10 ? "0" : "") + _minute.ToString();
-                SizeF s = Graphics.FromImage(_background).MeasureString(str, _ClockFont);
+                SizeF s = g.MeasureString(str, _ClockFont);
 
                 g.DrawString(str, _ClockFont, _ClockBrush,
                     _clockLocation.X,
                     _clockLocation.Y);
+                g.Dispose();
 
                 // сброс статуса перерисовки
                 _isChanged = false;

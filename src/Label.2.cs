@@ -132,28 +132,30 @@ namespace TouchAlarm
 			if (_isChanged)
 			{
 				_isChanged = false;
+				Graphics g = Graphics.FromImage(_canvasForDraw.Image);
 				if (_backgroundType != PictureType.None)
 				{
-					Graphics.FromImage(_canvasForDraw.Image).DrawImage(_background,
+					g.DrawImage(_background,
 					 _backDislocation.X - _location.X, _backDislocation.Y - _location.Y);
 				}
 				else
 				{
-					Graphics.FromImage(_canvasForDraw.Image).Clear(_backColor);
+					g.Clear(_backColor);
 				}
 				if (_imageType != PictureType.None)
 				{
-					Graphics.FromImage(_canvasForDraw.Image).DrawImage(_image, 0, 0);
+					g.DrawImage(_image, 0, 0);
 				}
-				SizeF size = Graphics.FromImage(_canvasForDraw.Image).MeasureString(_text, _Font);
+				SizeF size = g.MeasureString(_text, _Font);
 
 				int left = (_location.Width - (int)size.Width) / 2;
 				int top = (_location.Height - (int)size.Height) / 2;
 				if (SettingManager.TextShadow)
 				{
-					Graphics.FromImage(_canvasForDraw.Image).DrawString(_text, _Font, _ShadowBrush, left + ScreenManager.Size(2), top + ScreenManager.Size(2));
+					g.DrawString(_text, _Font, _ShadowBrush, left + ScreenManager.Size(2), top + ScreenManager.Size(2));
 				}
-				Graphics.FromImage(_canvasForDraw.Image).DrawString(_text, _Font, _Brush, left, top);
+				g.DrawString(_text, _Font, _Brush, left, top);
+				g.Dispose();
 
 				_isUpdated = true;
 				return true;

@@ -49,18 +49,20 @@ namespace TouchAlarm
 			if (_isChanged)
 			{
 				_isChanged = false;
+				System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(_canvasForDraw.Image);
 				if (_backgroundType != PictureType.None)
-					System.Drawing.Graphics.FromImage(_canvasForDraw.Image).DrawImage(_background, _backDislocation.X - _location.X, _backDislocation.Y - _location.Y);
+					g.DrawImage(_background, _backDislocation.X - _location.X, _backDislocation.Y - _location.Y);
 				else
-					System.Drawing.Graphics.FromImage(_canvasForDraw.Image).Clear(_backColor);
+					g.Clear(_backColor);
 				if (_imageType != PictureType.None)
-					System.Drawing.Graphics.FromImage(_canvasForDraw.Image).DrawImage(_image,0,0);
-				System.Drawing.SizeF size = System.Drawing.Graphics.FromImage(_canvasForDraw.Image).MeasureString(_text, _Font);
+					g.DrawImage(_image,0,0);
+				System.Drawing.SizeF size = g.MeasureString(_text, _Font);
 				int x = (_location.Width - (int)size.Width) / 2;
 				int y = (_location.Height - (int)size.Height) / 2;
 				if (SettingManager.TextShadow)
-					System.Drawing.Graphics.FromImage(_canvasForDraw.Image).DrawString(_text, _Font, _ShadowBrush, x + ScreenManager.Size(2), y + ScreenManager.Size(2));
-				System.Drawing.Graphics.FromImage(_canvasForDraw.Image).DrawString(_text, _Font, _Brush, x, y);
+					g.DrawString(_text, _Font, _ShadowBrush, x + ScreenManager.Size(2), y + ScreenManager.Size(2));
+				g.DrawString(_text, _Font, _Brush, x, y);
+				g.Dispose();
 				_isUpdated = true;
 				return true;
 			}

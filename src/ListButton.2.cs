@@ -115,7 +115,7 @@ namespace TouchAlarm
                 // отображение фона
                 graph.DrawImage(_back, _location.X + _left.Width, _location.Y + y_dislocation);
                 // отображение кнопки
-                if (_btn_img != null && _btn_pushed_img != null) AlphaAPI.DrawImageTransparent(graph, _isPushed ? _btn_pushed_img : _btn_img, new Point(location.X + location.Width - _left.Width - _btn_img.Width, _location.Y + y_dislocation + (location.Height - _btn_img.Height) / 2));
+                if (_btn_img != null && _btn_pushed_img != null) AlphaAPI.DrawImageTransparent(graph, _isPushed ? _btn_pushed_img : _btn_img, new Point(location.X + location.Width - _right.Width - _btn_img.Width, _location.Y + y_dislocation + (location.Height - _btn_img.Height) / 2));
                 int tluft_dx = location.X + _left.Width;
 
                 // отображение иконки           
@@ -181,9 +181,11 @@ namespace TouchAlarm
             _location.Height = _back.Height;
             
             //Получаем пареметры текста
-            SizeF sizeF = Graphics.FromImage(_back).MeasureString("Test", _NameFont);
+            Graphics g = Graphics.FromImage(_back);
+            SizeF sizeF = g.MeasureString("Test", _NameFont);
             _name_dy = (_location.Height - (int)sizeF.Height) / 2;
-            sizeF = Graphics.FromImage(_back).MeasureString("Test", _ValueFont);
+            sizeF = g.MeasureString("Test", _ValueFont);
+            g.Dispose();
             _value_dy = (_location.Height - (int)sizeF.Height) / 2;
             _btn_img = SkinManager.GetPicture(PictureType.ListBtn);
             _btn_pushed_img = SkinManager.GetPicture(PictureType.ListBtnDown);

@@ -87,9 +87,9 @@ namespace TouchAlarm
             graph.DrawImage(_back, _location.X + _left.Width, _location.Y + y_dislocation);
             if (_btn_img != null && _btn_pushed_img != null)
             {
-                // The button image sits inside the right edge, less the left cap's width, and is
+                // The button image sits inside the right edge, less the right cap's width, and is
                 // centred vertically; the pressed image is used while _isPushed is set.
-                AlphaAPI.DrawImageTransparent(graph, _isPushed ? _btn_pushed_img : _btn_img, new Point(location.X + location.Width - _left.Width - _btn_img.Width, _location.Y + y_dislocation + (location.Height - _btn_img.Height) / 2));
+                AlphaAPI.DrawImageTransparent(graph, _isPushed ? _btn_pushed_img : _btn_img, new Point(location.X + location.Width - _right.Width - _btn_img.Width, _location.Y + y_dislocation + (location.Height - _btn_img.Height) / 2));
             }
             int x = location.X + _left.Width;
 
@@ -161,11 +161,13 @@ namespace TouchAlarm
             // set in location.
             _location.Height = _back.Height;
 
-            SizeF sizeName = Graphics.FromImage(_back).MeasureString("Test", _NameFont);
+            Graphics g = Graphics.FromImage(_back);
+            SizeF sizeName = g.MeasureString("Test", _NameFont);
             // Centres the text vertically; e.g. a 60-pixel row and 20-pixel text give an offset of
             // 20.
             _name_dy = (_location.Height - (int)sizeName.Height) / 2;
-            SizeF sizeValue = Graphics.FromImage(_back).MeasureString("Test", _ValueFont);
+            SizeF sizeValue = g.MeasureString("Test", _ValueFont);
+            g.Dispose();
             _value_dy = (_location.Height - (int)sizeValue.Height) / 2;
 
             _btn_img = SkinManager.GetPicture(PictureType.ListBtn);

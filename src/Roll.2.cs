@@ -166,6 +166,9 @@ namespace TouchAlarm
         {
             int X = e.X;
             int Y = e.Y;
+            // A finger held still since the last speed sample is resampled, so it lifts at rest.
+            if (Helper.GetTickCount() - _current_time > 50)
+                MouseMove(sender, e);
 
             if (_inertion > _dig_heiht * 20)
             {
@@ -218,7 +221,8 @@ namespace TouchAlarm
                     grfx.DrawLine(new Pen(Color.Black), 0, _location.Height - j - 1, _location.Width - 1, _location.Height - j - 1);
                 }
 
-                Graphics.FromImage(_bmp).Clear(Color.Black);
+                using (Graphics g = Graphics.FromImage(_bmp))
+                    g.Clear(Color.Black);
 
                 for (int j = 0; j < ShadowsCount; j++)
                 {
@@ -226,6 +230,7 @@ namespace TouchAlarm
                     AlphaAPI.DrawAlpha(grfx, _bmp, new Point(0, _location.Height - ShadowsCount * LinesWidth + j * LinesWidth - LinesWidth), (byte)(255 / ShadowsCount * j));
                 }
             }
+            grfx.Dispose();
 
 
 
@@ -306,6 +311,7 @@ namespace TouchAlarm
                     heigh = Y_Start + Heigh - dy;
                 }
             }
+            grfx.Dispose();
         }
 
         void CalculatePosition()
@@ -453,6 +459,8 @@ namespace TouchAlarm
                 }
 
                 _canvasForDraw.Image = new Bitmap(Location.Width, Location.Height);
+                if (_bmp != null)
+                    _bmp.Dispose();
                 _bmp = new Bitmap(Location.Width, LinesWidth);
 
             }

@@ -193,6 +193,9 @@ namespace TouchAlarm
         public void MouseUp(object sender, MouseEventArgs e)
         {
             int x = e.X, y = e.Y;
+            // A finger held still since the last speed sample is resampled, so it lifts at rest.
+            if (Helper.GetTickCount() - _current_time > 50)
+                MouseMove(sender, e);
 
             // Caps the speed at 20 cells per second, which is ±800 px/s for 40 px cells.
             if (_inertion > _dig_heiht * 20)
@@ -222,7 +225,8 @@ namespace TouchAlarm
 
 
 #if VERSION_1_8
-                Graphics.FromImage(_bmp).Clear(Color.Black);
+                using (Graphics bg = Graphics.FromImage(_bmp))
+                    bg.Clear(Color.Black);
                 for (int i = 0; i < ShadowsCount; i++)
                 {
                     // Alpha is 255 / 7 × i in integer maths: 0, 36 and so on up to 216. At the top
@@ -417,6 +421,8 @@ namespace TouchAlarm
                     _canvasForDraw.Image = null;
                 } 
                 _canvasForDraw.Image = (Image)new Bitmap(Location.Width, Location.Height);
+                if (_bmp != null)
+                    _bmp.Dispose();
                 _bmp = new Bitmap(Location.Width, LinesWidth);
              }
 

@@ -35,38 +35,40 @@ namespace TouchAlarm
             long elipsedTime = 400;
             long startTimer = Helper.GetTickCount();
             int LastPos = 0;
+            Graphics g = Graphics.FromImage(_pict.Image);
             while ((Helper.GetTickCount() - startTimer) < elipsedTime)
             {
                 switch (direction)
                 {
                     case Direction.Left:
                         Pos = (int)((Helper.GetTickCount() - startTimer) * bmp1.Width / elipsedTime);
-                        Graphics.FromImage(_pict.Image).DrawImage(bmp1, Pos - LastPos, 0);
-                        Graphics.FromImage(_pict.Image).DrawImage(bmp2, Pos - bmp2.Width, 0);
+                        g.DrawImage(bmp1, Pos - LastPos, 0);
+                        g.DrawImage(bmp2, Pos - bmp2.Width, 0);
                         LastPos = Pos;
                         break;
                     case Direction.Right:
                         Pos = (int)((Helper.GetTickCount() - startTimer) * bmp1.Width / elipsedTime);
-                        Graphics.FromImage(_pict.Image).DrawImage(bmp1, -Pos - LastPos, 0);
-                        Graphics.FromImage(_pict.Image).DrawImage(bmp2, -Pos + bmp2.Width, 0);
+                        g.DrawImage(bmp1, -Pos - LastPos, 0);
+                        g.DrawImage(bmp2, -Pos + bmp2.Width, 0);
                         LastPos = -Pos;
                         break;
                     case Direction.Up:
                         Pos = (int)((Helper.GetTickCount() - startTimer) * bmp1.Height / elipsedTime);
-                        Graphics.FromImage(_pict.Image).DrawImage(bmp1, 0, Pos - LastPos);
-                        Graphics.FromImage(_pict.Image).DrawImage(bmp2, 0, Pos - bmp2.Height);
+                        g.DrawImage(bmp1, 0, Pos - LastPos);
+                        g.DrawImage(bmp2, 0, Pos - bmp2.Height);
                         LastPos = Pos;
                         break;
                     case Direction.Down:
                         Pos = (int)((Helper.GetTickCount() - startTimer) * bmp1.Height / elipsedTime);
-                        Graphics.FromImage(_pict.Image).DrawImage(bmp1, 0, -Pos - LastPos);
-                        Graphics.FromImage(_pict.Image).DrawImage(bmp2, 0, -Pos + bmp2.Height);
+                        g.DrawImage(bmp1, 0, -Pos - LastPos);
+                        g.DrawImage(bmp2, 0, -Pos + bmp2.Height);
                         LastPos = -Pos;
                         break;
                 }
                 UpdatePict();
             }
-            Graphics.FromImage(_pict.Image).DrawImage(bmp2, 0, 0);
+            g.DrawImage(bmp2, 0, 0);
+            g.Dispose();
             UpdatePict();
             canvas2.Show();
             canvas2.Start();

@@ -105,7 +105,8 @@ namespace TouchAlarm
                 _isChanged = false;
                 Graphics g = Graphics.FromImage(_canvasForDraw.Image);
                 g.DrawImage(_background, -_location.X, -_location.Y);
-                AlphaAPI.DrawImageTransparent(Graphics.FromImage(_canvasForDraw.Image), _bmp[sector]);
+                AlphaAPI.DrawImageTransparent(g, _bmp[sector]);
+                g.Dispose();
                 _isUpdated = true;
                 return true;
             }
@@ -181,7 +182,8 @@ namespace TouchAlarm
                 }
                 _canvasForDraw.Size = _location.Size;
                 Bitmap bmp = new Bitmap(Location.Width, Location.Height);
-                Graphics.FromImage(bmp).DrawImage(_background, -_location.X, -_location.Y);
+                using (Graphics g = Graphics.FromImage(bmp))
+                    g.DrawImage(_background, -_location.X, -_location.Y);
                 _canvasForDraw.Image = bmp;
             }
         }

@@ -43,10 +43,11 @@ namespace TouchAlarm
 			if (_isChanged)
 			{
 				_isChanged = false;
-				System.Drawing.Graphics.FromImage(
-					_canvasForDraw.Image).DrawImage(_background, -_location.X, -_location.Y);
-				AlphaAPI.DrawImageTransparent(System.Drawing.Graphics.FromImage(
-					_canvasForDraw.Image), _bmp[sector]);
+				using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(_canvasForDraw.Image))
+				{
+					g.DrawImage(_background, -_location.X, -_location.Y);
+					AlphaAPI.DrawImageTransparent(g, _bmp[sector]);
+				}
 				_isUpdated = true;
 				return true;
 			}
@@ -93,7 +94,8 @@ namespace TouchAlarm
 				}
 				_canvasForDraw.Size = _location.Size;
 				_canvasForDraw.Image = new System.Drawing.Bitmap(Location.Width, Location.Height);
-				System.Drawing.Graphics.FromImage(_canvasForDraw.Image).DrawImage(_background, -_location.X, -_location.Y);
+				using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(_canvasForDraw.Image))
+					g.DrawImage(_background, -_location.X, -_location.Y);
 			}
 		}
 #endif
