@@ -21,10 +21,10 @@ namespace TouchAlarm
 				IntPtr hdc = g.GetHdc();
 				IntPtr ssda = srcBitGraph.GetHdc();
 				TouchAlarm.BlendFunction blend = new TouchAlarm.BlendFunction();
-				blend.BlendOp = TouchAlarm.BlendOperations.AC_SRC_OVER;
-				blend.BlendFlags = TouchAlarm.BlendFlags.BF_SRC_CONSTANTALPHA;
+				blend.BlendOp = (byte)TouchAlarm.BlendOperation.AC_SRC_OVER;
+				blend.BlendFlags = (byte)TouchAlarm.BlendFlags.Zero;
 				blend.SourceConstantAlpha = opacity;
-				blend.AlphaFormat = TouchAlarm.AlphaFormat.AC_SRC_NO_ALPHA;
+				blend.AlphaFormat = 0; // no per-pixel alpha: the constant alpha applies to the whole bitmap
 				AlphaBlend(hdc, location.X, location.Y, b.Width, b.Height, ssda, 0, 0, b.Width, b.Height, blend);
 				g.ReleaseHdc(hdc);
 				srcBitGraph.ReleaseHdc(ssda);

@@ -16,7 +16,7 @@ namespace TouchAlarm
     class FMODCEPlayer
     {
         [DllImport("fmodce.dll")]
-        public static extern String FSOUND_GetDriverName(int id);
+        public static extern IntPtr FSOUND_GetDriverName(int id);
         [DllImport("fmodce.dll")]
         public static extern bool FSOUND_SetMixer(int mixer);
         [DllImport("fmodce.dll")]
@@ -92,7 +92,8 @@ namespace TouchAlarm
         }
         public static IntPtr FMOD_getStream_old(String filename)
         {
-            byte[] array = System.Text.Encoding.Default.GetBytes(filename);
+            // As in FMOD_getStream: the name ends in a NUL and stays pinned for the native stream.
+            byte[] array = System.Text.Encoding.Default.GetBytes(filename + '\0');
             GCHandle fptr = GCHandle.Alloc(array, GCHandleType.Pinned);
             IntPtr ptr;
                         
@@ -100,7 +101,6 @@ namespace TouchAlarm
                 ptr = new IntPtr(fptr.AddrOfPinnedObject().ToInt32() + 4);
             else 
                 ptr = fptr.AddrOfPinnedObject();
-            if (fptr.IsAllocated) fptr.Free();
             return ptr;
         }
     }
@@ -281,8 +281,11 @@ namespace TouchAlarm
         {
             if (_isChanged)
             {
-                Graphics.FromImage(_canvasForDraw.Image).DrawImage(_background, -_location.X, -_location.Y);
-                AlphaAPI.DrawImageTransparent(Graphics.FromImage(_canvasForDraw.Image), _img);
+                using (Graphics g = Graphics.FromImage(_canvasForDraw.Image))
+                {
+                    g.DrawImage(_background, -_location.X, -_location.Y);
+                    AlphaAPI.DrawImageTransparent(g, _img);
+                }
                 _isChanged = false;
                 _isUpdated = true;
                 return true;

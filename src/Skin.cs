@@ -40,8 +40,9 @@ namespace TouchAlarm
 
         private static string ReadValue(XmlReader reader)
         {
-            while (!reader.HasValue)
-                reader.Read();
+            // An empty last element leaves no value before the end of the file, so the end stops it.
+            while (!reader.HasValue && reader.Read())
+                ;
             return reader.Value;
         }
 

@@ -61,7 +61,7 @@ namespace TouchAlarm
             values = skins.GetValueNames();
             foreach (string value in values)
             {
-                if (!_skinList.ContainsKey(value))
+                if (!_skinList.ContainsKey(value.Replace("\0", "")))
                     _skinList.Add(value.Replace("\0", ""), ((string)skins.GetValue(value)).Replace("\0", ""));
             }
             skins.Close();
@@ -114,7 +114,8 @@ namespace TouchAlarm
                 return bmp;
             }
             Bitmap res = new Bitmap(ScreenManager.Size(bmp.Width),ScreenManager.Size(bmp.Height));
-            Graphics.FromImage(res).DrawImage(bmp, new Rectangle(0, 0, res.Width, res.Height), new Rectangle(0, 0, bmp.Width, bmp.Height), GraphicsUnit.Pixel);
+            using (Graphics g = Graphics.FromImage(res))
+                g.DrawImage(bmp, new Rectangle(0, 0, res.Width, res.Height), new Rectangle(0, 0, bmp.Width, bmp.Height), GraphicsUnit.Pixel);
             bmp.Dispose();
             return res;
         }
@@ -329,9 +330,12 @@ namespace TouchAlarm
             else
             {
                 Bitmap BlackBMP = new Bitmap(back);
-                Graphics.FromImage(BlackBMP).Clear(Color.Black);
+                using (Graphics g = Graphics.FromImage(BlackBMP))
+                    g.Clear(Color.Black);
                 Bitmap dark = new Bitmap(back);
-                AlphaAPI.DrawAlpha(Graphics.FromImage(dark), BlackBMP, new Point(), 160);
+                using (Graphics g = Graphics.FromImage(dark))
+                    AlphaAPI.DrawAlpha(g, BlackBMP, new Point(), 160);
+                BlackBMP.Dispose();
                 SkinManager._pictureList.Add(PictureType.ShadowBackground, dark);
             }
         }
@@ -368,6 +372,8 @@ namespace TouchAlarm
             {
                 g.DrawImage(c, i, 0);
             }
+            g.Dispose();
+            c.Dispose();
             SkinManager._pictureList.Add(PictureType.ListButtonCenter, ResizePicture(tmp));
         }
 
@@ -415,6 +421,9 @@ namespace TouchAlarm
                 g.DrawImage(right, 0, i);
             }
             g.DrawImage(center, 0, (param - center.Height) / 2);
+            g.Dispose();
+            center.Dispose();
+            right.Dispose();
             SkinManager._pictureList.Add(PictureType.DigitsRight,SkinManager.ResizePicture(dig));
         }
 
@@ -429,6 +438,9 @@ namespace TouchAlarm
                 g.DrawImage(left, 0, i);
             }
             g.DrawImage(center, 0, (param - center.Height) / 2);
+            g.Dispose();
+            center.Dispose();
+            left.Dispose();
             SkinManager._pictureList.Add(PictureType.DigitsLeft,SkinManager.ResizePicture(dig));
         }
 
@@ -486,9 +498,13 @@ namespace TouchAlarm
                 for (int i = 1; i <= ShadowsCount; i++)
                 {
                     Bitmap tmp = new Bitmap(dig);
-                    AlphaAPI.DrawAlpha(Graphics.FromImage(tmp), blk, new Point(0, 0), (byte)(255 - (255 / ShadowsCount) * i));
+                    using (Graphics gt = Graphics.FromImage(tmp))
+                        AlphaAPI.DrawAlpha(gt, blk, new Point(0, 0), (byte)(255 - (255 / ShadowsCount) * i));
                     _digitsShadowList.Add(tmp);
                 }
+                g.Dispose();
+                g1.Dispose();
+                blk.Dispose();
             }
             return _digitsShadowList;
         }
