@@ -16,10 +16,10 @@ namespace TouchAlarm
 	class FMODCEPlayer
 	{
 		/// <summary>
-		/// The native char pointer is marshalled back as a managed string.
+		/// The native char pointer belongs to the library; read it with Marshal.PtrToStringAnsi.
 		/// </summary>
 		[DllImport("fmodce.dll")] 
-		unsafe public static extern string FSOUND_GetDriverName(int id);
+		unsafe public static extern IntPtr FSOUND_GetDriverName(int id);
 		[DllImport("fmodce.dll")] 
 		unsafe public static extern bool FSOUND_SetMixer(int mixer);
 
@@ -145,12 +145,11 @@ namespace TouchAlarm
 		}
 
 		/// <summary>
-		/// Uses the same address logic, but without lowercasing or a NUL terminator, and releases
-		/// the pin before returning the address.
+		/// Uses the same address logic, NUL terminator and lasting pin, but without lowercasing.
 		/// </summary>
 		public static IntPtr FMOD_getStream_old( string filename )
 		{
-			byte[] buff = Encoding.Default.GetBytes(filename);
+			byte[] buff = Encoding.Default.GetBytes(filename + '\0');
 
 			GCHandle gch = GCHandle.Alloc( buff, GCHandleType.Pinned );
 			IntPtr addressOfStream;
@@ -159,9 +158,6 @@ namespace TouchAlarm
 				addressOfStream = new IntPtr(( gch.AddrOfPinnedObject().ToInt32()+4 ));
 			else
 				addressOfStream =gch.AddrOfPinnedObject();
-
-			if(gch.IsAllocated)
-				gch.Free();
 
 			return addressOfStream;
 		}
