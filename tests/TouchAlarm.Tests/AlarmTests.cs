@@ -86,6 +86,39 @@ namespace TouchAlarm.Tests
             }
         }
 
+        // The ringing alarm's distance follows a snooze made after it was read; an alarm that is off is never due.
+        [Fact]
+        public void AlarmDistanceFollowsSnoozeAndIsNeverDueWhenOff()
+        {
+            Program.SetAlarm(DateTime.Now.AddMinutes(-1));
+            Alarm alarm = SettingManager.CurrentAlarm;
+            Assert.InRange(alarm.NearestDifrent, -120, -60);
+            AlarmManager.SetSnooze(5);
+            Assert.InRange(alarm.NearestDifrent, 240, 300);
+            SettingManager.Enabled = false;
+            Assert.True(alarm.NearestDifrent > 0);
+        }
+
+        // A roll flicked and lifted while moving coasts on; one held still before it is lifted stops where it is.
+        [Fact]
+        public void RollCoastsOnlyWhenLiftedWhileMoving()
+        {
+            using (WMForm form = Program.Start())
+            {
+                object roll = Program.Field(typeof(MainForm), "rollHour").GetValue(Program.Screen);
+                Action<string, int> touch = (handler, y) => roll.GetType().GetMethod(handler).Invoke(roll, new object[] { null, new MouseEventArgs(MouseButtons.Left, 1, 10, y, 0) });
+                foreach (int rest in new[] { 0, 300 })
+                {
+                    touch("MouseDown", 200);
+                    System.Threading.Thread.Sleep(60);
+                    touch("MouseMove", 80);
+                    System.Threading.Thread.Sleep(rest);
+                    touch("MouseUp", 80);
+                    Assert.Equal(rest == 0, (double)Program.Field(roll.GetType(), "_inertion").GetValue(roll) != 0);
+                }
+            }
+        }
+
         // Snoozing moves the alarm by the chosen minutes from its time.
         [Fact]
         public void SnoozeMovesTheAlarmByTheChosenMinutes()
@@ -176,7 +209,7 @@ namespace TouchAlarm.Tests
             }
         }
 
-        // Uninstalling cancels both scheduled runs and sets the skin back to Default.
+        // The uninstall screen offers the other-reason button; closing it cancels both scheduled runs and sets the skin back to Default.
         [Fact]
         public void UninstallCancelsTheScheduledRuns()
         {
@@ -186,7 +219,10 @@ namespace TouchAlarm.Tests
                 Assert.NotNull(Program.ScheduledRun("WakeUp.exe"));
                 Assert.NotNull(Program.ScheduledRun("Synchronizer.exe"));
                 SettingManager.Skin = "Other";
-                Program.Call(new UninstallForm(Program.Canvas(form)), "CloseApplication", (object)null);
+                UninstallForm uninstall = new UninstallForm(Program.Canvas(form));
+                object menu = Program.Field(typeof(UninstallForm), "menu").GetValue(uninstall);
+                Assert.True(((System.Collections.IList)Program.Field(menu.GetType(), "_items").GetValue(menu)).Contains(Program.Field(typeof(UninstallForm), "btnOther").GetValue(uninstall)));
+                Program.Call(uninstall, "CloseApplication", (object)null);
                 Assert.Null(Program.ScheduledRun("WakeUp.exe"));
                 Assert.Null(Program.ScheduledRun("Synchronizer.exe"));
                 Assert.Equal("Default", SettingManager.Skin);

@@ -14,11 +14,12 @@ namespace TouchAlarm.Tests
         }
 
         // A chosen language is kept; its texts are shown, English fills the keys it lacks, unknown keys show as they are.
+        // A blank line before the first entry is skipped, that entry may go on over lines, and a repeated key keeps its last text.
         [Fact]
         public void LanguageTextsFallBackToEnglish()
         {
             string file = Path.Combine(Program.Folder, "Lang", "Test.txt");
-            File.WriteAllText(file, "Alarm\tWecker\nslideToStop\tZum Beenden\nschieben\n");
+            File.WriteAllText(file, "\nslideToStop\tZum Beenden\nschieben\nAlarm\tAlarm\nAlarm\tWecker\n");
             try
             {
                 SettingManager.Language = "Test";
@@ -38,7 +39,7 @@ namespace TouchAlarm.Tests
             }
         }
 
-        // A registered skin can be chosen; one that is no longer registered falls back to Default.
+        // A registered skin can be chosen, even one whose file ends on an empty value; one that is no longer registered falls back to Default.
         [Fact]
         public void SkinSwitchesAndFallsBackToDefault()
         {
@@ -49,6 +50,14 @@ namespace TouchAlarm.Tests
             SettingManager.Skin = "Second";
             Assert.Equal(standard + "2", SkinManager.GetSkinPath());
             Assert.Equal((standard + @"\Clock\1.png").Replace('\\', '/'), SkinManager.GetClockNumberPath(1).Replace('\\', '/'));
+            string broken = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(broken);
+            string xml = File.ReadAllText(Path.Combine(standard, "skin.xml").Replace('\\', '/'));
+            File.WriteAllText(Path.Combine(broken, "skin.xml"), xml.Substring(0, xml.LastIndexOf("<Color>")) + "<Font><name/></Font></ControlDescription></Skin>");
+            Registry.CurrentUser.CreateSubKey(@"Software\JalnoVex\Touch Alarm\Skin").SetValue("Broken", broken);
+            SettingManager.Skin = "Broken";
+            Assert.True(System.Threading.Tasks.Task.Run(() => SkinManager.Init()).Wait(10000));
+            Assert.True(SkinManager.Parametrs.ContainsKey(ControlsType.BtnDig_c));
             SettingManager.Skin = "Removed";
             Assert.Equal(standard, SkinManager.GetSkinPath());
             Assert.Equal("Default", SettingManager.Skin);
