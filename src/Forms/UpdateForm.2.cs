@@ -1,3 +1,8 @@
+/*
+ * Offers a newer version with two memo items and Download and Skip buttons. Download opens
+ * SettingManager.LinkOnNewVersion with no arguments, stops the log and exits. Skip slides back to
+ * the screen pushed below this one on SlideController's stack.
+ */
 namespace TouchAlarm.Forms
 {
     public partial class UpdateForm : DrivingCanvas
