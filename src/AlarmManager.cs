@@ -1,3 +1,12 @@
+/*
+ * Decides which alarm in SettingManager.AlarmList is due and schedules the next device wake-up.
+ * SetWakeUpTime takes the earliest time any alarm reports and registers WakeUp.exe from the
+ * program folder to run at that time. ItIsTimeForAlarm and SelectCurentAlarm both scan the list
+ * for alarms that are enabled, set for today's weekday and within ten minutes of now, and both
+ * publish their choice through SettingManager.CurrentAlarm. The first takes the first match in
+ * list order and reports whether there was one. The second ranks the matches and returns nothing.
+ * All three read the clock when called, so their results depend on the moment of the call.
+ */
 using System;
 using System.IO;
 using TouchAlarm.Helpers;

@@ -1,3 +1,7 @@
+/*
+ * Shows one button for each fixed snooze length. A press adds that length to the current alarm's
+ * snooze time, reschedules the wake-up, silences sound and vibration, and exits the program.
+ */
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -1,3 +1,10 @@
+/*
+ * Uninstall survey screen. The constructor sets up the skin, shared controls, localization and log
+ * itself, then builds a notice, a list of reasons and an other-reason button that opens the site.
+ * Choosing a reason only writes it to the log.
+ * The close handler passes DateTime.MinValue as the run time for two helper programs, resets the
+ * skin setting to "Default" and exits.
+ */
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

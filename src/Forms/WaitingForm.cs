@@ -1,3 +1,10 @@
+/*
+ * Shows either a busy cursor or a message with one button, chosen by the flag passed to Update.
+ * UpdateControls re-applies that choice on every refresh until the button is pressed. Pressing the
+ * button sets stop and slides to whatever form was last given to TargetForm, so callers should set
+ * TargetForm before showing the message. LoadSettings clears stop, so the form toggles normally
+ * again the next time it is shown.
+ */
 using System;
 using System.Windows.Forms;
 namespace TouchAlarm.Forms
