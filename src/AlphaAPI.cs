@@ -36,8 +36,8 @@ namespace TouchAlarm
                 IntPtr sourcedc = bg.GetHdc();
 
                 BlendFunction blendFunction = new BlendFunction();
-                blendFunction.BlendOp = 0; //AC_SRC_OVER.
-                blendFunction.BlendFlags = 0; //Must be zero.
+                blendFunction.BlendOp = (byte)BlendOperation.AC_SRC_OVER;
+                blendFunction.BlendFlags = (byte)BlendFlags.Zero;
                 blendFunction.SourceConstantAlpha = opacity;
                 blendFunction.AlphaFormat = 0;
 

@@ -232,8 +232,8 @@ namespace TouchAlarm
                 if (MainFont == null)
                     return null;
                 if (SettingManager.StandardFont)
-                    return new Font("Default", (float)MainFont.size, MainFont.style);
-                return new Font(MainFont.name, (float)MainFont.size, MainFont.style);
+                    return new Font("Default", MainFont.size, MainFont.style);
+                return new Font(MainFont.name, MainFont.size, MainFont.style);
             }
 
             public Brush GetBrush()

@@ -68,10 +68,9 @@ namespace TouchAlarm
 
         private static void PlayStdAPI(string fileName)
         {
-            // hard code SND_FILENAME | SND_ASYNC
             try
             {
-                PlaySound(fileName, IntPtr.Zero, 0x00020000 | 0x0001);
+                PlaySound(fileName, IntPtr.Zero, SND_FILENAME | SND_ASYNC);
             }
             catch (Exception)
             { }

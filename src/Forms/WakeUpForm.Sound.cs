@@ -164,7 +164,7 @@ namespace TouchAlarm.Forms
 		private void timer_Tick(object sender, EventArgs e)
 		{
 			vol += 2;
-			FMODCEPlayer.FSOUND_SetVolumeAbsolute(0, (int)255 * vol / 100);
+			FMODCEPlayer.FSOUND_SetVolumeAbsolute(0, 255 * vol / 100);
 			if (vol == 100)
 				tim.Enabled = false;
 		}
