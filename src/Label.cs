@@ -193,7 +193,7 @@ namespace TouchAlarm
 			_Brush = SkinManager.Parametrs[_type].Brush;
 			_ShadowBrush = SkinManager.Parametrs[ControlsType.Shadow].Brush;
 			_location = SkinManager.Parametrs[_type].Location;
-			if (_backControl != default(ControlsType))
+			if (_backControl != ControlsType.None)
 			{
 				_backDislocation = SkinManager.Parametrs[_backControl].Location.Location;
 			}
