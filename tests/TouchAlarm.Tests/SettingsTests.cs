@@ -39,11 +39,17 @@ namespace TouchAlarm.Tests
             }
         }
 
+        // With the header at the bottom, its title and clock lie inside the header strip.
         // A registered skin can be chosen, even one whose file ends on an empty value; one that is no longer registered falls back to Default.
         [Fact]
         public void SkinSwitchesAndFallsBackToDefault()
         {
             SkinManager.Init();
+            SettingManager.DownHeader = true;
+            SkinManager.Init();
+            Assert.InRange(SkinManager.Parametrs[ControlsType.HeaderName].Location.Y, 0, SkinManager.Parametrs[ControlsType.Header].Location.Height);
+            Assert.InRange(SkinManager.Parametrs[ControlsType.HeaderClock].Location.Y, 0, SkinManager.Parametrs[ControlsType.Header].Location.Height);
+            SettingManager.DownHeader = false;
             string standard = SkinManager.GetSkinPath();
             Registry.CurrentUser.CreateSubKey(@"Software\JalnoVex\Touch Alarm\Skin").SetValue("Second", standard + "2");
             SkinManager.Init();
